@@ -3,6 +3,10 @@
 using UnityEngine;
 using System;
 
+public enum AIStates { None, FollowPlayer, InCombat, Flee };
+public enum PlayerClass { None, Melee, Range };
+public enum PlayerOrAI { Player, AI };
+
 public class Character : MonoBehaviour
 {
     /// <summary>

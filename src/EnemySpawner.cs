@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum SpawnType { Basic, TimedWaves, RandomizedCountWaves, TimedRepeatWaves, EnemyTypeSurvival };
+
 public class EnemySpawner : MonoBehaviour {
 	public EnemyWave[] Waves;
 	public int activeWaveNum;

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum SpawnState { start, spawn, coolDown, end, clockOut };
+
 [System.Serializable]
 public class EnemyWave
 {

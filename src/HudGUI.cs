@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum tutSate { none, paused, move, pickWeapon, attack1, swapPlayer, pickWeapon2, attack2, heat, health, orbs, juice, juiceready };
+
 //Class HudGUI
 //handles all gui
 public class HudGUI : MonoBehaviour {

@@ -1,6 +1,15 @@
 using UnityEngine;
 using System;
 
+public enum ItemType { None, Weapon, Instant, Inventory };
+public enum InventoryItems { None };
+public enum WeaponEffect { None, Fire, Ice, Lightning };
+public enum WeaponType { None, Sword, Hammer, Axe, MagicWeapon1, MagicWeapon2, MagicWeapon3 };
+public enum WeaponClass { Melee, Range };
+// HudGUI picks the melee hero's element icon by comparing (int)WeaponEffect with these values, so
+// Lightning and Ice stand in this order for each weapon to show its own icon.
+public enum MagicType { None, Fire, Lightning, Ice };
+
 /// <summary>
 /// Pickup that is a weapon, instant or inventory item; weapons build juice and, once activated,
 /// apply fire, ice or lightning on hit.

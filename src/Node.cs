@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum Directions { none, north, northEast, east, southEast, south, southWest, west, northWest };
+
 /// <summary>
 /// Pathfinding grid cell; a trigger box marks it as blocked while any non-grid object overlaps it.
 /// </summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum OrbType { Both, Health, SheldonJuice };
+
 /// <summary>
 /// Pickup that flies to the current player in range and heals or refills weapon juice on touch,
 /// then is pooled away.

@@ -59,7 +59,20 @@ namespace UnityEngine
 	public abstract class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
+		bool isEnabled = true;
+
+		/// <summary>Turning a collider off and on makes its touches start over, so one that still
+		/// overlaps gets OnTriggerEnter or OnCollisionEnter again.</summary>
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set
+			{
+				if (!value)
+					Physics.Forget(this);
+				isEnabled = value;
+			}
+		}
 
 		/// <summary>The rigidbody on this object or the nearest parent that has one.</summary>
 		public Rigidbody attachedRigidbody
@@ -387,6 +400,12 @@ namespace UnityEngine
 			Engine.SendToObject(receiver.gameObject, message, argument);
 			if (body && body.gameObject != receiver.gameObject)
 				Engine.SendToObject(body.gameObject, message, argument);
+		}
+
+		internal static void Forget(Collider c)
+		{
+			triggerPairs.RemoveWhere(p => p.Key == c || p.Value == c);
+			contactPairs.RemoveWhere(p => p.Key == c || p.Value == c);
 		}
 
 		internal static void ResetState()

@@ -15,6 +15,9 @@ public static partial class Levels
 			case 0:
 				MainMenu();
 				return true;
+			case 1:
+				Game();
+				return true;
 			case 2:
 				ScoreScreen();
 				return true;

@@ -1292,7 +1292,7 @@ public class HudGUI : MonoBehaviour {
         }
 
         //player got juice
-        if(isJuiceW == true)
+        if(isJuiceW == true && isJuiceWD == false)
         {
             if(doOnce == true)
                 {
@@ -1302,6 +1302,7 @@ public class HudGUI : MonoBehaviour {
                 }
          
             setTut(tutSate.juice);
+            isJuiceWD = true;
         }
 
         if(isOrbed == true && isOrbedD == false)

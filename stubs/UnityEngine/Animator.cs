@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine, written from the game scripts' calls: a plain Animator. The
-// controller asset is missing, so the host gives each animator its layers, states and
-// transitions (AddLayer, AddTransition); a transition fires when its condition holds or when
-// the state's time is up.
+// controller asset and its clips are missing, so the host gives each animator its layers, states
+// and transitions (AddLayer, AddTransition); a transition fires when its condition holds or when
+// the state's time is up. A state may hold a bone at a pose (AddPose), as a clip moves it.
 using System;
 using System.Collections.Generic;
 
@@ -31,9 +31,21 @@ namespace UnityEngine
 			public readonly List<Transition> transitions = new List<Transition>();
 		}
 
+		/// <summary>While the layer is in the state, the bone stands at position; else at rest.</summary>
+		[Serializable]
+		class Pose
+		{
+			public int layer;
+			public string state;
+			public Transform bone;
+			public Vector3 position;
+			public Vector3 rest;
+		}
+
 		// The layers are the controller: clones share them, while the state below is each
 		// animator's own.
 		List<Layer> layers = new List<Layer>();
+		List<Pose> poses = new List<Pose>();
 		[NonSerialized] string[] current;
 		[NonSerialized] float[] timeInState;
 		[NonSerialized] Dictionary<string, object> parameters;
@@ -53,6 +65,12 @@ namespace UnityEngine
 		public void AddTransition(int layer, string from, string to, Func<Animator, bool> when, float exitTime = 0f)
 		{
 			layers[layer].transitions.Add(new Transition { from = from, to = to, when = when, exitTime = exitTime });
+		}
+
+		/// <summary>Host: while the layer is in the state, the bone stands at the local position.</summary>
+		public void AddPose(int layer, string state, Transform bone, Vector3 localPosition)
+		{
+			poses.Add(new Pose { layer = layer, state = state, bone = bone, position = localPosition, rest = bone.localPosition });
 		}
 
 		void EnsureState()
@@ -93,6 +111,12 @@ namespace UnityEngine
 					}
 				}
 			}
+			foreach (Pose pose in poses)
+				if (!poses.Exists(p => p.bone == pose.bone && current[p.layer] == p.state))
+					pose.bone.localPosition = pose.rest;
+			foreach (Pose pose in poses)
+				if (current[pose.layer] == pose.state)
+					pose.bone.localPosition = pose.position;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -100,12 +100,12 @@ public static partial class Levels
 		gm.minItemDistance = 3f;
 		gm.selectionPyramidHeight = 3f;
 		GameObject[] weapons = WeaponSet(burn, ice, stun);
-		Lying(weapons, WeaponType.Sword, WeaponEffect.None, V(-2f, 0.5f, 2f));
-		Lying(weapons, WeaponType.Hammer, WeaponEffect.Fire, V(-6f, 0.5f, 2f));
-		Lying(weapons, WeaponType.Axe, WeaponEffect.Ice, V(-10f, 0.5f, 2f));
-		Lying(weapons, WeaponType.MagicWeapon1, WeaponEffect.None, V(2f, 0.5f, 2f));
-		Lying(weapons, WeaponType.MagicWeapon2, WeaponEffect.Lightning, V(6f, 0.5f, 2f));
-		Lying(weapons, WeaponType.MagicWeapon3, WeaponEffect.Fire, V(10f, 0.5f, 2f));
+		Lying(weapons, WeaponType.Sword, WeaponEffect.None, V(-2f, 0.25f, 2f));
+		Lying(weapons, WeaponType.Hammer, WeaponEffect.Fire, V(-6f, 0.25f, 2f));
+		Lying(weapons, WeaponType.Axe, WeaponEffect.Ice, V(-10f, 0.25f, 2f));
+		Lying(weapons, WeaponType.MagicWeapon1, WeaponEffect.None, V(2f, 0.25f, 2f));
+		Lying(weapons, WeaponType.MagicWeapon2, WeaponEffect.Lightning, V(6f, 0.25f, 2f));
+		Lying(weapons, WeaponType.MagicWeapon3, WeaponEffect.Fire, V(10f, 0.25f, 2f));
 
 		GameObject camera = Make("Main Camera", "MainCamera");
 		camera.transform.position = V(0f, 6f, -5f);
@@ -196,7 +196,7 @@ public static partial class Levels
 		go.AddComponent<EnemyDetection>();
 		Make("ShotSpot", "Untagged", go).AddComponent<ShotSpot>().transform.localPosition = V(0f, 0f, 1f);
 		GameObject hand = Make("Hand", "Untagged", go);
-		hand.transform.localPosition = V(0.5f, 0f, 0.5f);
+		hand.transform.localPosition = V(0.5f, 0f, 0f);
 		hand.AddComponent<CurrentEquip>();
 		Make("WeaponPosition", "Weapon Position", hand);
 
@@ -206,9 +206,9 @@ public static partial class Levels
 		Animator animator = Animations(model, "Base Layer", "Idle", "Dead", "HitPoints");
 		// Layer2 holds the attacks: the combo steps, and Cast while Cast0 is set.
 		int attack = animator.AddLayer("Layer2", "Nothing");
-		Combo(animator, attack, "Sword", 3);
-		Combo(animator, attack, "Hammer", 4);
-		Combo(animator, attack, "Axe", 4);
+		Combo(animator, attack, "Sword", 3, hand.transform);
+		Combo(animator, attack, "Hammer", 4, hand.transform);
+		Combo(animator, attack, "Axe", 4, hand.transform);
 		animator.AddTransition(attack, "Nothing", "Cast", a => a.GetBool("Cast0"));
 		animator.AddTransition(attack, "Cast", "Nothing", a => !a.GetBool("Cast0"));
 		Flinching(animator, "Layer3");
@@ -219,7 +219,7 @@ public static partial class Levels
 		hero.holdMouseButton = true;
 		hero.healthLimit = 100;
 		hero.moveSpeedAI = 6f;
-		hero.attackDistanceAI = 1.5f;
+		hero.attackDistanceAI = 2f;
 		hero.fleeTimeAI = 5f;
 		hero.rangeRangeA = 15f;
 		hero.rangeRangeB = 20f;
@@ -236,14 +236,16 @@ public static partial class Levels
 	}
 
 	/// <summary>Step 0 from Nothing, each later step from the one before, each step back to
-	/// Nothing when its time is up.</summary>
-	static void Combo(Animator animator, int layer, string weapon, int steps)
+	/// Nothing when its time is up. Each step swings the hand out a unit, so the weapon it holds
+	/// reaches 2 ahead of the hero while attacking and 1 at rest.</summary>
+	static void Combo(Animator animator, int layer, string weapon, int steps, Transform hand)
 	{
 		for (int i = 0; i < steps; i++)
 		{
 			string step = weapon + i;
 			animator.AddTransition(layer, i == 0 ? "Nothing" : weapon + (i - 1), step, a => a.GetBool(step));
 			animator.AddTransition(layer, step, "Nothing", null, 0.5f);
+			animator.AddPose(layer, step, hand, V(0.5f, 0f, 1f));
 		}
 	}
 
@@ -259,7 +261,7 @@ public static partial class Levels
 		{
 			WeaponEffect element = (WeaponEffect)(i % 4);
 			GameObject go = Prefab(Make((element == WeaponEffect.None ? "" : element + " ") + KindNames[i / 4], "Weapon"));
-			Box(go, V(1f, 1f, 2f)).center = V(0f, 0f, 1f);
+			Box(go, V(0.5f, 0.5f, 1.5f)).center = V(0f, 0f, 0.25f);
 			Body(go, 1f);
 			Item item = go.AddComponent<Item>();
 			item.currentWeaponType = Kinds[i / 4];

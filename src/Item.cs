@@ -419,7 +419,7 @@ public class Item : MonoBehaviour
 
                         enemyScript.TakeDamage(currCharacter.DoDamage());
                         // Only hits from the current player's weapon add to the combo chain.
-                        if (transform.parent.gameObject.tag == "Character" && transform.parent.gameObject == gameManager.currentPlayerObject)
+                        if (currentCharacter.tag == "Character" && currentCharacter == gameManager.currentPlayerObject)
                             gameManager.currentPlayerScript.GetComboSystem().AddToChain();
                     }
                     else
@@ -432,7 +432,7 @@ public class Item : MonoBehaviour
 
                     bossScript.TakeDamage(currCharacter.DoDamage());
 
-                    if (transform.parent.gameObject.tag == "Character" && transform.parent.gameObject == gameManager.currentPlayerObject)
+                    if (currentCharacter.tag == "Character" && currentCharacter == gameManager.currentPlayerObject)
                         gameManager.currentPlayerScript.GetComboSystem().AddToChain();
                 }
             }

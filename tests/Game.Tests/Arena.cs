@@ -14,6 +14,8 @@ public abstract class Arena : Play
 		Run("frames 2");
 		if (!tips)
 			Run("press P", "frames 1", "click Tips and instructions", "frames 1", "click Esc", "frames 2");
+		// The heroes aim at the mouse: straight ahead of them.
+		Run("mouse 512 200");
 		gm = Engine.Find("GameManager").GetComponent<GameManager>();
 		melee = gm.meleeCharacterScript;
 		range = gm.rangeCharacterScript;
@@ -37,5 +39,43 @@ public abstract class Arena : Play
 	protected static T Find<T>(string name) where T : Component
 	{
 		return Engine.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>An enemy of the spawner's prefab at a point, as the spawner places one.</summary>
+	protected Enemy Spawn(Enemy.EnemyType type, Vector3 at)
+	{
+		EnemySpawner spawner = gm.enemySpawnerScript;
+		GameObject[] prefabs = { spawner.MeleeGrunt, spawner.Archer, spawner.Tanky, spawner.Grenadier };
+		Enemy enemy = ((GameObject)Object.Instantiate(prefabs[(int)type], at, Quaternion.identity)).GetComponent<Enemy>();
+		enemy.currentEnemyType = type;
+		return enemy;
+	}
+
+	/// <summary>Runs frames until the condition holds; false if it does not within the limit.</summary>
+	protected static bool Until(System.Func<bool> condition, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition())
+				return true;
+			Host.Frames(1);
+		}
+		return condition();
+	}
+
+	/// <summary>Characters read keys and buttons in FixedUpdate, which a frame may not have, so a
+	/// press is given again until it takes, as a player presses again.</summary>
+	protected static bool PressUntil(string press, System.Func<bool> taken)
+	{
+		for (int i = 0; i < 3 && !taken(); i++)
+			Run(press, "frames 1");
+		return taken();
+	}
+
+	/// <summary>The GUI point (from the top-left) over a world point.</summary>
+	protected string ScreenPoint(Vector3 world)
+	{
+		Vector3 p = gm.mainCameraObject.camera.WorldToScreenPoint(world);
+		return p.x + " " + (Screen.height - p.y);
 	}
 }

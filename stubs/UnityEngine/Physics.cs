@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, written from the game scripts' calls: plain physics. Colliders
 // are world-space boxes; a rigidbody integrates velocity, gravity and forces, and its solid
-// colliders are pushed out of solid colliders that have no rigidbody. Trigger and collision
-// messages go to both objects when one side has a rigidbody.
+// colliders are pushed out of solid colliders that have no rigidbody, with the friction of the
+// engine's default material on what they rest on. Trigger and collision messages go to both
+// objects when one side has a rigidbody.
 using System;
 using System.Collections.Generic;
 
@@ -172,6 +173,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		const float contactSlop = 0.001f;
+		const float friction = 0.6f;
 		static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
 		static HashSet<KeyValuePair<Collider, Collider>> triggerPairs = new HashSet<KeyValuePair<Collider, Collider>>();
 		static HashSet<KeyValuePair<Collider, Collider>> contactPairs = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -287,7 +289,7 @@ namespace UnityEngine
 
 		/// <summary>Moves the body out of the box along the axis of least depth and takes away the
 		/// velocity into it.</summary>
-		static void PushOut(Rigidbody body, Bounds mine, Bounds other)
+		static void PushOut(Rigidbody body, Bounds mine, Bounds other, float dt)
 		{
 			float[] depth =
 			{
@@ -313,6 +315,14 @@ namespace UnityEngine
 				case 1:
 					move.y = sign * depth[best];
 					if (v.y * sign < 0f) v.y = 0f;
+					if (sign > 0f)
+					{
+						// Resting on top: sliding slows by friction times the weight.
+						float speed = new Vector3(v.x, 0f, v.z).magnitude;
+						float slowed = speed > 0f ? Math.Max(0f, speed - friction * -gravity.y * dt) / speed : 0f;
+						v.x *= slowed;
+						v.z *= slowed;
+					}
 					break;
 				default:
 					move.z = sign * depth[best];
@@ -358,7 +368,7 @@ namespace UnityEngine
 					}
 					contacts.Add(Pair(a, b));
 					if (bodies[j] == null && !bodies[i].isKinematic)
-						PushOut(bodies[i], a.bounds, b.bounds);
+						PushOut(bodies[i], a.bounds, b.bounds, dt);
 				}
 			}
 			HashSet<KeyValuePair<Collider, Collider>> lastTriggers = triggerPairs;

@@ -375,7 +375,9 @@ public static partial class Levels
 	static GameObject Bomb()
 	{
 		GameObject go = Prefab(Make("Bomb"));
-		Body(go, 1f);
+		// Thrown with a force of 50 per unit of distance, a bomb this heavy lands short of its
+		// target by less than its blast radius.
+		Body(go, 1.2f);
 		Box(go, V(0.5f, 0.5f, 0.5f));
 		Look(go);
 		go.AddComponent<ParabolicProjectile>().explosionForce = 50f;

@@ -256,13 +256,13 @@ public class EnemySpawner : MonoBehaviour {
                 spawnEnemies();
             } else if (activeWave.waveState == SpawnState.coolDown && clock <= 0) {
                 // The cooldown ends only when no bosses are alive; otherwise the cooldown restarts
-                // and 500 points are taken off each time it runs out.
+                // and 500 boss kill points are taken off each time it runs out.
                 if (curWave.numOfFireBoss == 0 && curWave.numOfIceBoss == 0 && curWave.numOfLightningBoss == 0) {
                     activeWave.waveState = SpawnState.end;
                 } else {
                     clock = activeWave.cooldown;
 
-                    GMScript.currentScore -= 500; //penalty
+                    GMScript.bossKillPoints -= 500; //penalty
                 }
             } else if ( activeWave.waveState == SpawnState.spawn && clock < 0 ) {
                 clock = activeWave.cooldown;

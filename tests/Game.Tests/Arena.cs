@@ -8,9 +8,12 @@ public abstract class Arena : Play
 	protected Character melee;
 	protected Character range;
 
-	protected void Begin(bool tips = false)
+	protected void Begin(bool tips = false, System.Action arrange = null)
 	{
 		Host.Start(1);
+		gm = Engine.Find("GameManager").GetComponent<GameManager>();
+		if (arrange != null)
+			arrange();
 		Run("frames 2");
 		if (!tips)
 			Run("press P", "frames 1", "click Tips and instructions", "frames 1", "click Esc", "frames 2");
@@ -39,6 +42,35 @@ public abstract class Arena : Play
 	protected static T Find<T>(string name) where T : Component
 	{
 		return Engine.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>Sets the spawner mode the start cloud gives, arms both heroes and starts the
+	/// game.</summary>
+	protected EnemySpawner StartWaves(SpawnType mode)
+	{
+		Find<StartCloudDelete>("StartCloud").spawnType = mode;
+		Arm();
+		Run("press Return", "frames 3");
+		return gm.enemySpawnerScript;
+	}
+
+	/// <summary>The level's spawner, before the first frame too.</summary>
+	protected static EnemyWave[] Waves()
+	{
+		return Find<EnemySpawner>("EnemySpawner").Waves;
+	}
+
+	protected static GameObject[] Enemies()
+	{
+		return GameObject.FindGameObjectsWithTag("Enemy");
+	}
+
+	/// <summary>A boss of the spawner's prefab at a point, as the spawner places one.</summary>
+	protected Boss SpawnBoss(Boss.BossType type, Vector3 at)
+	{
+		EnemySpawner spawner = gm.enemySpawnerScript;
+		GameObject[] prefabs = { spawner.IceBoss, spawner.FireBoss, spawner.LightningBoss };
+		return ((GameObject)Object.Instantiate(prefabs[(int)type], at, Quaternion.identity)).GetComponent<Boss>();
 	}
 
 	/// <summary>An enemy of the spawner's prefab at a point, as the spawner places one.</summary>

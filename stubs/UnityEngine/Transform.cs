@@ -62,6 +62,9 @@ namespace UnityEngine
 				parentTransform = value;
 				if (value != null)
 					value.children.Add(this);
+				// A child of a prefab is part of the prefab.
+				if (value != null && value.gameObject.isPrefab)
+					Engine.Prefab(gameObject);
 				localScaleValue = value == null ? worldScale : Divide(worldScale, value.lossyScale);
 				position = worldPosition;
 				rotation = worldRotation;

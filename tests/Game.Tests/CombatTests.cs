@@ -176,6 +176,8 @@ public class PowerTests : Arena
 		Run("hold mouse 0");
 		Assert.True(Until(() => tanky.GetIsLightninged(), 120));
 		Assert.Equal(0f, tanky.walkSpeed);
+		Run("frames 1");
+		Assert.True(tanky.GetComponentInChildren<Lightning>().particleSystem.isPlaying);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -60,19 +60,30 @@ public class EnemyTests : Arena
 
 public class EnemyDeathTests : Arena
 {
-	[Fact]
-	public void ADeadEnemyScoresAndErruptsOrbsThatHealAndRefillAndDropsAWeapon()
+	/// <summary>The melee hero holds the fire hammer, alone; a grunt beside it that is sure to drop
+	/// orbs is struck dead.</summary>
+	Item KillAGruntBesideTheHammer(System.Action<Item, Enemy> arrange)
 	{
 		Begin();
 		range.transform.position = new Vector3(30f, 1f, -30f);
 		PickUp(melee, "Fire Hammer");
 		Item hammer = melee.currentWeapon.GetComponent<Item>();
-		melee.TakeDamage(30);
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 4f));
 		grunt.chanceToDropOrb = 1f;
-		grunt.swordDropChance = 1f;
+		arrange(hammer, grunt);
 		Run("frames 1");
 		grunt.TakeDamage(10);
+		return hammer;
+	}
+
+	[Fact]
+	public void ADeadEnemyScoresAndErruptsOrbsThatHealAndRefillAndDropsAWeapon()
+	{
+		Item hammer = KillAGruntBesideTheHammer((weapon, grunt) =>
+		{
+			melee.TakeDamage(30);
+			grunt.swordDropChance = 1f;
+		});
 		Assert.True(Until(() => gm.gruntKills == 1, 120));
 		Assert.Equal(100, gm.enemyKillPoints);
 		Assert.Contains(GameObject.FindGameObjectsWithTag("Weapon"), w => w.name.EndsWith("(Clone)") && w.GetComponent<Item>().isOnGround);
@@ -103,16 +114,11 @@ public class EnemyDeathTests : Arena
 	[Fact]
 	public void ADepletedWeaponTakesNoJuice()
 	{
-		Begin();
-		range.transform.position = new Vector3(30f, 1f, -30f);
-		PickUp(melee, "Fire Hammer");
-		Item hammer = melee.currentWeapon.GetComponent<Item>();
-		hammer.currentJuice = 0f;
-		hammer.isDepleted = true;
-		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 4f));
-		grunt.chanceToDropOrb = 1f;
-		Run("frames 1");
-		grunt.TakeDamage(10);
+		Item hammer = KillAGruntBesideTheHammer((weapon, grunt) =>
+		{
+			weapon.currentJuice = 0f;
+			weapon.isDepleted = true;
+		});
 		Assert.True(Until(() => gm.juiceOrbs.Any(orb => orb.activeSelf), 120));
 		Assert.True(Until(() => gm.juiceOrbs.All(orb => !orb.activeSelf), 600));
 		Assert.Equal(0f, hammer.currentJuice);

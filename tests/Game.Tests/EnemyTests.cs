@@ -178,7 +178,7 @@ public class BossTests : Arena
 		boss = SpawnBoss(Boss.BossType.Lightning, melee.transform.position + new Vector3(0f, 0f, 10f));
 		boss.teleportCoolDown = 1f;
 		Assert.True(Until(() => boss.currentAttackState == Boss.AttackState.Teleport, 300));
-		Assert.False(gm.fireTrails.Any(t => t.activeSelf));
+		Assert.DoesNotContain(gm.fireTrails, t => t.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -58,7 +58,7 @@ public class WaveTests : Arena
 		Assert.True(Vector3.Distance(grunt.transform.position, melee.transform.position) >= spawner.minSpawnDistToPlayer);
 		range.TakeDamage(100);
 		Run("frames 30");
-		Assert.Equal(1, Enemies().Length);
+		Assert.Single(Enemies());
 		Assert.Equal(0, spawner.activeWaveNum);
 
 		Object.Destroy(grunt);

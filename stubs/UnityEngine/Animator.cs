@@ -141,7 +141,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public bool GetBool(string name) { return Get(name, false); }
 		public int GetInteger(string name) { return Get(name, 0); }
-		public float GetFloat(string name) { return Get(name, 0f); }
 
 		void Set(string name, object value)
 		{

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 		public static int LoadedLevel { get; private set; } = -1;
-		public static int FrameCount { get; private set; }
 
 		/// <summary>Drops every object and puts time, input and the GUI back to their start.</summary>
 		public static void Reset()
@@ -40,7 +39,6 @@ namespace UnityEngine
 			Errors.Clear();
 			QuitRequested = false;
 			LoadedLevel = -1;
-			FrameCount = 0;
 			pendingLevel = -1;
 			fixedAccumulator = 0f;
 			Time.Reset();
@@ -84,7 +82,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
-			FrameCount++;
 			Time.Advance(FrameTime);
 			RunStarts();
 			fixedAccumulator += Time.deltaTime;

@@ -15,7 +15,6 @@ namespace UnityEngine
 		// Rounds half to even, as the engine does.
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Clamp01(float f) { return f < 0f ? 0f : (f > 1f ? 1f : f); }
 	}
 
@@ -44,7 +43,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }

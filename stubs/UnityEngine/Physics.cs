@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float mass = 1f;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		[NonSerialized] Vector3 force;
 
@@ -41,11 +40,6 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic)
-			{
-				force = Vector3.zero;
-				return;
-			}
 			if (useGravity)
 				velocity += Physics.gravity * dt;
 			velocity += force / (mass > 0f ? mass : 1f) * dt;
@@ -367,7 +361,7 @@ namespace UnityEngine
 						continue;
 					}
 					contacts.Add(Pair(a, b));
-					if (bodies[j] == null && !bodies[i].isKinematic)
+					if (bodies[j] == null)
 						PushOut(bodies[i], a.bounds, b.bounds, dt);
 				}
 			}

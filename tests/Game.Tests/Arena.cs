@@ -31,6 +31,13 @@ public abstract class Arena : Play
 		Run("press E", "frames 2", "press Space", "frames 2", "press E", "frames 2", "press Space", "frames 2");
 	}
 
+	/// <summary>Puts a hero far off in a corner, beyond the ally's detection of what comes near
+	/// the other hero.</summary>
+	protected static void SendAway(Character hero)
+	{
+		hero.transform.position = new Vector3(30f, 1f, -30f);
+	}
+
 	/// <summary>Places a hero next to a weapon lying in the level, and picks it up.</summary>
 	protected void PickUp(Character hero, string weapon)
 	{

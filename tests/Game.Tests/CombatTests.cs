@@ -22,7 +22,7 @@ public class CombatTests : Arena
 		Assert.Equal(new[] { "Sword0", "Sword1", "Sword2", "Nothing" }, states.Take(4));
 
 		// The ally starts far off, so the grunt comes for the controlled hero.
-		range.transform.position = new Vector3(20f, 1f, -20f);
+		SendAway(range);
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 5f));
 		Assert.True(Until(() => grunt.healthPoints < 10, 300));
 		Assert.Equal(7, grunt.healthPoints);
@@ -48,7 +48,7 @@ public class RangedTests : Arena
 		Begin();
 		Run("press Space", "frames 2", "press E", "frames 40");
 		Assert.Equal(15f, range.currentRangeRange);
-		melee.transform.position = new Vector3(-20f, 1f, -20f);
+		SendAway(melee);
 		Enemy first = Spawn(Enemy.EnemyType.MeleeGrunt, range.transform.position + new Vector3(0f, 0f, 6f));
 		Enemy second = Spawn(Enemy.EnemyType.MeleeGrunt, range.transform.position + new Vector3(0f, 0f, 9f));
 		Run("hold mouse 0", "frames 2", "release mouse 0");
@@ -131,7 +131,7 @@ public class PowerTests : Arena
 	public void QActivatesAFullWeaponWhoseHitsBurnUntilItIsDrained()
 	{
 		Begin();
-		range.transform.position = new Vector3(20f, 1f, -20f);
+		SendAway(range);
 		PickUp(melee, "Fire Hammer");
 		Item hammer = JuiceUp(melee);
 		Run("frames 1");
@@ -156,7 +156,7 @@ public class PowerTests : Arena
 	public void IceChillsAndLightningStuns()
 	{
 		Begin();
-		range.transform.position = new Vector3(20f, 1f, -20f);
+		SendAway(range);
 		PickUp(melee, "Ice Axe");
 		JuiceUp(melee);
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 5f));
@@ -168,7 +168,7 @@ public class PowerTests : Arena
 
 		// The lightning rod's shots stun: the enemy stops.
 		Run("press Space", "frames 2");
-		melee.transform.position = new Vector3(-20f, 1f, -20f);
+		SendAway(melee);
 		PickUp(range, "Lightning Ranged Rod");
 		Run("frames 60");
 		JuiceUp(range);
@@ -230,7 +230,7 @@ public class HeroDamageTests : Arena
 	public void HeroesTakeDamageAndDieAndControlPassesToTheLivingAlly()
 	{
 		Begin();
-		range.transform.position = new Vector3(20f, 1f, -20f);
+		SendAway(range);
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 3f));
 		Assert.True(Until(() => melee.healthPoints < 100, 300));
 		Assert.Equal(95, melee.healthPoints);

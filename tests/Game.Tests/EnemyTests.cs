@@ -9,7 +9,7 @@ public class EnemyTests : Arena
 	void Alone()
 	{
 		Begin();
-		range.transform.position = new Vector3(30f, 1f, -30f);
+		SendAway(range);
 	}
 
 	[Fact]
@@ -65,7 +65,7 @@ public class EnemyDeathTests : Arena
 	Item KillAGruntBesideTheHammer(System.Action<Item, Enemy> arrange)
 	{
 		Begin();
-		range.transform.position = new Vector3(30f, 1f, -30f);
+		SendAway(range);
 		PickUp(melee, "Fire Hammer");
 		Item hammer = melee.currentWeapon.GetComponent<Item>();
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, melee.transform.position + new Vector3(0f, 0f, 4f));
@@ -143,7 +143,7 @@ public class BossTests : Arena
 	public void TheIceBossBitesStompsAndChargesButNeverTeleports()
 	{
 		Begin();
-		range.transform.position = new Vector3(30f, 1f, -30f);
+		SendAway(range);
 		Boss boss = SpawnBoss(Boss.BossType.Ice, melee.transform.position + new Vector3(0f, 0f, 8f));
 		boss.stompCoolDown = 3f;
 		boss.chargeCoolDown = 6f;
@@ -162,7 +162,7 @@ public class BossTests : Arena
 	public void FireAndLightningBossesTeleportWithTheShadowAndTheFireTrailBurns()
 	{
 		Begin();
-		range.transform.position = new Vector3(30f, 1f, -30f);
+		SendAway(range);
 		Boss boss = SpawnBoss(Boss.BossType.Fire, melee.transform.position + new Vector3(0f, 0f, 10f));
 		boss.teleportCoolDown = 1f;
 		Assert.True(Until(() => gm.fireTrails.Any(t => t.activeSelf), 60));

@@ -68,7 +68,7 @@ public class MusicTests : Arena
 		Begin(arrange: () => gm.isMusicEnabled = true);
 		Assert.True(gm.mainCameraObject.audio.isPlaying);
 		Run("press Space", "frames 2", "press E", "frames 40");
-		melee.transform.position = new Vector3(-20f, 1f, -20f);
+		SendAway(melee);
 		Enemy grunt = Spawn(Enemy.EnemyType.MeleeGrunt, range.transform.position + new Vector3(0f, 0f, 6f));
 		grunt.chanceToDropOrb = 1f;
 		grunt.healthPoints = 2;

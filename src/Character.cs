@@ -1678,6 +1678,10 @@ public class Character : MonoBehaviour
                         }
                         break;
                 }
+                if (gameManager.GetAudioManager())
+                {
+                    gameManager.GetAudioManager().PlayCharacterHit();
+                }
                 // Death is checked here as well as in GamePlayUpdate, so a lethal hit takes effect
                 // at once without waiting for the next Play frame. When the player dies while the
                 // ally is still alive, control passes to the ally.

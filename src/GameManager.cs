@@ -508,8 +508,8 @@ public class GameManager : MonoBehaviour {
         //Find enemies
         enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-		// bossInScene ends true as soon as any enemy has a Boss component; with no enemies the
-		// loop does not run and the flag keeps its previous value.
+		// bossInScene ends true as soon as any enemy has a Boss component, and false with no enemies.
+		bossInScene = false;
 		foreach (GameObject Enemy in enemies)
 		{
             if(Enemy.GetComponent<Boss>())
@@ -556,8 +556,7 @@ public class GameManager : MonoBehaviour {
             itemDistance =
                 Vector3.Distance(currentPlayerObject.transform.position, closeItem.transform.position);
 
-            // closeItem is not cleared when the player walks away, so distance is rechecked here
-            // and isOnItem is set false once out of range.
+            // Distance is rechecked here; out of range, isOnItem is set false and closeItem cleared.
             if (itemDistance <= minItemDistance)
             {
 
@@ -604,6 +603,7 @@ public class GameManager : MonoBehaviour {
                     closeItem.transform.position,
                     Color.red);
                 currentPlayerScript.isOnItem = false;
+                closeItem = null;
             }
 
             // Reset smallest item distance to min, hack to remove changing in visual tree select

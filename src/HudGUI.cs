@@ -693,12 +693,11 @@ public class HudGUI : MonoBehaviour {
         }
 
 
-        // When maxJuice is exactly 0, isJuce keeps its previous value.
         if (maxJuice > 0)
         {
             isJuce = true;
         }
-        else if (maxJuice < 0)
+        else
         {
             isJuce = false;
             juiceScale = 0;
@@ -734,7 +733,7 @@ public class HudGUI : MonoBehaviour {
         {
             juiceScale = (juice * 100 / maxJuice ) / 100;
         }
-        else if (juice < 0)
+        else
         {
             juiceScale = 0;
         }
@@ -1324,6 +1323,7 @@ public class HudGUI : MonoBehaviour {
 
                 }
             setTut(tutSate.juiceready);
+            isJuiceRD = true;
         }
 
 

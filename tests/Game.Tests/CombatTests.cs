@@ -149,6 +149,8 @@ public class PowerTests : Arena
 		Assert.True(hammer.currentJuice < hammer.juiceToActivate);
 		Assert.True(Until(() => hammer.isDepleted, 400));
 		Assert.False(hammer.isActivate);
+		Run("frames 1");
+		Assert.Equal(0f, gm.HudGUIScript.juiceScale);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -38,7 +38,12 @@ public class GameLevelTests : Arena
 	{
 		Begin();
 		Assert.Contains("Press E to pick up : \nSword", Drawn("Box"));
-		Run("press E", "frames 2");
+		// Out of reach (3), the prompt goes.
+		melee.transform.position = new Vector3(-2f, 1f, -1.5f);
+		Run("frames 2");
+		Assert.DoesNotContain("Press E to pick up : \nSword", Drawn("Box"));
+		melee.transform.position = new Vector3(-2f, 1f, 0f);
+		Run("frames 2", "press E", "frames 2");
 		Item sword = Find<Item>("Sword");
 		Assert.Same(sword.gameObject, melee.currentWeapon);
 		Assert.False(sword.isOnGround);
@@ -91,6 +96,8 @@ public class GameLevelTests : Arena
 		Assert.Contains("Axe", Drawn("Label"));
 		Assert.Contains("ElementIce", Drawn("DrawTexture"));
 		Run("press Space", "frames 2");
+		// With no weapon held, the panel has no juice bar.
+		Assert.Contains("RangePanel", Drawn("DrawTexture"));
 		PickUp(range, "Lightning Ranged Rod");
 		Assert.Contains("Ranged Rod", Drawn("Label"));
 		Assert.Contains("ElementLightning", Drawn("DrawTexture"));
@@ -130,10 +137,19 @@ public class GameLevelTests : Arena
 	}
 
 	[Fact]
-	public void TheJuiceHintIsChosenOnceSoThePauseMenuComesBack()
+	public void TheJuiceHintsAreChosenOnceSoThePauseMenuComesBack()
 	{
 		Begin();
 		PickUp(melee, "Fire Hammer");
+		Run("frames 5", "press P", "frames 2");
+		Assert.Contains("Pause", Drawn("Box"));
+
+		// Past the hints' schedule, the juice-ready hint is chosen when the full weapon is activated.
+		Run("click Esc", "press Space", "frames 2", "press E", "frames 2", "press Space", "hold mouse 0", "frames 10", "release mouse 0", "frames 1800");
+		Item hammer = melee.currentWeapon.GetComponent<Item>();
+		hammer.currentJuice = hammer.juiceToActivate;
+		Run("frames 2");
+		Assert.True(PressUntil("press Q", () => hammer.isActivate));
 		Run("frames 5", "press P", "frames 2");
 		Assert.Contains("Pause", Drawn("Box"));
 	}

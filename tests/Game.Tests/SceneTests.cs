@@ -29,7 +29,6 @@ public class EnvironmentTests : Arena
 		Boss boss = SpawnBoss(Boss.BossType.Ice, new Vector3(-40f, 0f, 40f));
 		Assert.True(Until(() => main.intensity <= 0.6f * 0.5f + 0.01f, 200));
 		Object.Destroy(boss.gameObject);
-		Spawn(Enemy.EnemyType.MeleeGrunt, new Vector3(40f, 1f, 40f));
 		Assert.True(Until(() => main.intensity == 0.6f, 200));
 		Assert.Empty(Engine.Errors);
 	}
@@ -76,6 +75,8 @@ public class MusicTests : Arena
 		Assert.True(Source("Cast").isPlaying);
 		Assert.True(Until(() => Source("EnemyHit").isPlaying, 60));
 		Assert.True(Until(() => Source("OrbAbsorb").isPlaying, 600));
+		range.TakeDamage(5);
+		Assert.True(Source("HeroHit").isPlaying);
 	}
 }
 

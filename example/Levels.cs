@@ -250,6 +250,7 @@ public static class Levels
 		start.obj1 = Wall("Barrier North", V(0f, 2f, 45f), V(90f, 4f, 1f));
 		start.obj2 = Wall("Barrier East", V(45f, 2f, 0f), V(1f, 4f, 90f));
 		start.obj3 = Wall("Barrier West", V(-45f, 2f, 0f), V(1f, 4f, 90f));
+		Wall("Barrier South", V(0f, 2f, -45f), V(90f, 4f, 1f));
 
 		Wall("Pillar", V(15f, 3f, 15f), V(2f, 6f, 2f)).tag = "Pillar";
 		Wall("Pillar", V(-15f, 3f, -15f), V(2f, 6f, 2f)).tag = "Pillar";

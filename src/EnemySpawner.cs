@@ -309,10 +309,10 @@ public class EnemySpawner : MonoBehaviour {
                 clock = 0;
             }
 
-            // Counts are zeroed but not rebuilt from live enemies here, so the spawn loop can
-            // release more than the wave total.
+            // Rebuilds counts from the live enemies whenever their number differs, as TimedWaves does.
             if (enemies.Length != curWave.numOfTotal) {
                 curWave.ResetNumOfEnemies();
+                syncCurEnemyWithEnemyObjs();
             }
 
             //in the middle of spawning
@@ -348,6 +348,7 @@ public class EnemySpawner : MonoBehaviour {
 
             if (enemies.Length != curWave.numOfTotal) {
                 curWave.ResetNumOfEnemies();
+                syncCurEnemyWithEnemyObjs();
             }
 
             //in the middle of spawning

@@ -274,6 +274,8 @@ public class GameplayAudioManager : MonoBehaviour
 				// The intro starts at the same sample offset as the outgoing boss loop so the
 				// handover stays in time.
 				sourceFireOne.timeSamples = sourceElecBossLoop.timeSamples;
+				// Clearing loop lets the boss loop end by itself if the fade has not finished.
+				sourceElecBossLoop.loop = false;
 				playIntroFire = true;
 			}
 			

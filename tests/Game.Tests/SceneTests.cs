@@ -59,6 +59,9 @@ public class MusicTests : Arena
 		Assert.False(Source("IceIntro").isPlaying);
 		Assert.False(Source("ElectricIntro").isPlaying);
 		Assert.False(Source("FireIntro").isPlaying);
+		// The electric boss loop, still fading, ends by itself.
+		Run("frames 1800");
+		Assert.False(Source("ElectricBossLoop").isPlaying);
 	}
 
 	[Fact]
@@ -110,6 +113,13 @@ public class SceneryTests : Arena
 		GameObject axe = Engine.Find("Ice Axe");
 		axe.transform.position = new Vector3(60f, 5f, 0f);
 		Assert.True(Until(() => !axe, 300));
+
+		// The barriers keep a hero knocked back to the south edge on the ground.
+		melee.transform.position = new Vector3(0f, 1f, -42f);
+		melee.rigidbody.velocity = new Vector3(0f, 0f, -20f);
+		Run("frames 120");
+		Assert.True(melee);
+		Assert.True(melee.transform.position.z > -45f);
 	}
 
 	[Fact]

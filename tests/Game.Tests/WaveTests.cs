@@ -73,19 +73,30 @@ public class WaveTests : Arena
 		// Randomized waves start from the third wave; later ones take counts between the first two.
 		Begin(arrange: () => Find<EnemySpawner>("EnemySpawner").activeWaveNum = 2);
 		EnemySpawner spawner = gm.enemySpawnerScript;
-		spawner.Waves[0].Set(1, 0, 0, 0, 0, 0, 0, 0f, 0f);
-		spawner.Waves[1].Set(3, 0, 0, 0, 0, 0, 0, 0f, 0f);
+		spawner.Waves[0].Set(3, 0, 0, 0, 0, 0, 0, 0f, 0f);
+		spawner.Waves[1].Set(5, 0, 0, 0, 0, 0, 0, 0f, 0f);
 		spawner.Waves[2].Set(1, 0, 0, 0, 0, 0, 0, 0f, 0f);
 		StartWaves(SpawnType.RandomizedCountWaves);
 		Assert.True(Until(() => Enemies().Length == 1, 10));
+		GameObject first = Enemies()[0];
+		Object.Destroy(first);
+		Assert.True(Until(() => !first && Enemies().Length > 0, 20));
+		Assert.Equal(SpawnState.spawn, spawner.activeWave.waveState);
+		Assert.InRange(spawner.activeWave.numOfMeleeGrunt, 3, 4);
+		// A kill while spawning frees one slot, no more.
 		Object.Destroy(Enemies()[0]);
-		Assert.True(Until(() => spawner.activeWave.waveState == SpawnState.spawn && Enemies().Length > 0, 20));
-		Assert.InRange(spawner.activeWave.numOfMeleeGrunt, 1, 2);
+		Run("frames 30");
+		Assert.Equal(spawner.activeWave.numOfTotal, Enemies().Length);
 
-		// Timed repeats move on by the clock, with the last wave's enemies still standing.
-		Begin(arrange: () => Waves()[0].Set(1, 0, 0, 0, 0, 0, 0, 1f, 1f));
+		// Timed repeats refill a killed enemy's slot, and move on by the clock with the last wave's
+		// enemies still standing.
+		Begin(arrange: () => Waves()[0].Set(2, 0, 0, 0, 0, 0, 0, 2f, 1f));
 		spawner = StartWaves(SpawnType.TimedRepeatWaves);
-		Assert.True(Until(() => spawner.activeWaveNum == 1, 150));
+		Assert.True(Until(() => Enemies().Length == 2, 30));
+		Object.Destroy(Enemies()[0]);
+		Run("frames 30");
+		Assert.Equal(2, Enemies().Length);
+		Assert.True(Until(() => spawner.activeWaveNum == 1, 200));
 		Assert.NotEmpty(Enemies());
 	}
 

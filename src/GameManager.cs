@@ -517,9 +517,6 @@ public class GameManager : MonoBehaviour {
                 bossInScene = true;
                 break;
             }
-            else{
-                bossInScene = false;
-            }
         }
 
         // Find items

@@ -1610,8 +1610,6 @@ public class HudGUI : MonoBehaviour {
                 }
                 else if (tutorialState == tutSate.juiceready)
                 {
-                    // Marks the juice-ready hint as seen, so tutUpdate will not pick it again.
-                    isJuiceRD = true;
                     GUI.Label(new Rect(pauseX, pauseY, pauseWidth, pauseHeight), "Juice \n\n\n Your all Juiced up (blue bar full) \n\nUse the Q key to activate your juice\n\n Adds elemental damage to weapon", "box");
                     isTutorialOn = GUI.Toggle(new Rect(pauseX, pauseY + pauseHeight, pauseWidth * 0.5f, pauseHeight), isTutorialOn, "Tips and instructions");
 

@@ -729,7 +729,7 @@ public class HudGUI : MonoBehaviour {
             }
         }
 
-        if (juice > 0)
+        if (juice > 0 && maxJuice > 0)
         {
             juiceScale = (juice * 100 / maxJuice ) / 100;
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,9 @@ public class GameLevelTests : Arena
 	public void HudShowsWeaponElementAndTheWaveBox()
 	{
 		Begin();
+		// A plain weapon and no weapon have no juice to fill the bar.
+		PickUp(melee, "Sword");
+		Assert.Equal(0f, GUI.Drawn.First(d => d.text == "JuiceBar").rect.height);
 		PickUp(melee, "Fire Hammer");
 		Assert.Contains("ElementFire", Drawn("DrawTexture"));
 		PickUp(melee, "Ice Axe");
@@ -98,6 +102,7 @@ public class GameLevelTests : Arena
 		Run("press Space", "frames 2");
 		// With no weapon held, the panel has no juice bar.
 		Assert.Contains("RangePanel", Drawn("DrawTexture"));
+		Assert.Equal(0f, GUI.Drawn.First(d => d.text == "JuiceBar").rect.height);
 		PickUp(range, "Lightning Ranged Rod");
 		Assert.Contains("Ranged Rod", Drawn("Label"));
 		Assert.Contains("ElementLightning", Drawn("DrawTexture"));

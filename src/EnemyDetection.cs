@@ -7,8 +7,8 @@ using System.Collections.Generic;
 public class EnemyDetection : MonoBehaviour {
 
     /// <summary>
-    /// Enemies are only ever added here; Update never removes them, so a list entry can outlive its
-    /// object or leave the radius.
+    /// Refilled by each Update with the enemies inside the radius; an entry can still outlive its
+    /// object until the next Update.
     /// </summary>
     public List<GameObject> enemiesInRange;
     public bool areEnemiesInRange;
@@ -23,6 +23,7 @@ public class EnemyDetection : MonoBehaviour {
     void Update() {
         //overlapShere checks for any collisions within the given radius.
         Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
+        enemiesInRange.Clear();
 
         for( int i = 0; i < colliders.Length; i++ ) {
             //if the collided object is actually an enemy and the object exists we do magic
@@ -51,8 +52,7 @@ public class EnemyDetection : MonoBehaviour {
             }
         }
 
-        // True while any entry remains, including destroyed or out-of-range enemies, because
-        // Update only adds to the list.
+        // True while any enemy is inside the radius.
         if (enemiesInRange.Count > 0) {
             areEnemiesInRange = true;
         }else {
@@ -73,8 +73,7 @@ public class EnemyDetection : MonoBehaviour {
 
         //check all the enemies that are within the radius.
         int maxCount = enemiesInRange.Count;
-        // maxCount is read once before the loop, so after a RemoveAt the loop must stop or it
-        // would index past the shortened list.
+        // maxCount is read once before the loop, so a RemoveAt shortens it and steps i back.
         for (int i = 0; i < maxCount; i++) {
             //make sure that the enemy exists
             if (enemiesInRange[i]) {
@@ -94,11 +93,9 @@ public class EnemyDetection : MonoBehaviour {
                 }
             //if the enemy does not exist in our enemylist, then we remove it becasue it has been deleted.
             } else {
-                // Only one destroyed entry is dropped per call; any enemy after it is not checked,
-                // so the result may not be the closest until later calls clear every destroyed
-                // entry.
                 enemiesInRange.RemoveAt(i);
-                break;//just to make sure we dont check against a null enemy
+                i--;//just to make sure we dont skip the next enemy or index past the list
+                maxCount--;
             }
         }
 

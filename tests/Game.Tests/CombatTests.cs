@@ -202,6 +202,12 @@ public class AllyTests : Arena
 
 		Enemy tanky = Spawn(Enemy.EnemyType.Tanky, melee.transform.position + new Vector3(-6f, 0f, 8f));
 		Run("frames 2");
+		// A destroyed enemy ahead of a live one in the detected list does not hide it.
+		EnemyDetection detection = range.GetComponent<EnemyDetection>();
+		Assert.Same(grunt.gameObject, detection.enemiesInRange[0]);
+		Object.Destroy(grunt.gameObject);
+		Run("frames 1");
+		Assert.Same(tanky.gameObject, detection.GetClosestEnemy());
 		Assert.True(PressUntil("click " + ScreenPoint(tanky.transform.position) + " 1", () => range.currentPlayerTarget == tanky.gameObject));
 		Run("frames 1");
 		Transform pyramid = Engine.Find("SelectionPyramid(Clone)").transform;
@@ -211,6 +217,11 @@ public class AllyTests : Arena
 		Assert.Equal(AIStates.Flee, range.currentStateAI);
 		Assert.Null(range.currentPlayerTarget);
 		Assert.True(Until(() => range.currentStateAI != AIStates.Flee, 400));
+		// With no enemy left in its radius, the ally follows the hero again.
+		SendAway(range);
+		Run("frames 2");
+		Assert.Equal(AIStates.FollowPlayer, range.currentStateAI);
+		Assert.Null(detection.GetClosestEnemy());
 		Assert.Empty(Engine.Errors);
 	}
 

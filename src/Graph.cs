@@ -18,7 +18,7 @@ public class Graph : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		// Capacity only; nodes are added to the dictionary, and nodesList is never filled here.
+		// Capacity only; each node is added to both the dictionary and nodesList.
 		nodesList = new List<GameObject>(amountOfNodesInX * amountOfNodesInZ);
 		graphDictionary = new Dictionary<Vector2, GameObject>(amountOfNodesInX * amountOfNodesInZ);
 		boxCollider = gameObject.GetComponent<BoxCollider>();
@@ -65,8 +65,7 @@ public class Graph : MonoBehaviour
 				newNode.transform.position = temp;
 				
 				Node newScript = newNode.GetComponent<Node>();
-				// Each channel is random in 0 to 0.255 of full scale, so every node is dark.
-				newScript.GetCube().renderer.material.color = new Color(Random.Range(0.0f,0.255f),Random.Range(0.0f,0.255f),Random.Range(0.0f,0.255f));
+				newScript.GetCube().renderer.material.color = new Color(Random.Range(0.0f,1.0f),Random.Range(0.0f,1.0f),Random.Range(0.0f,1.0f));
 			
 				
 				newScript.SetGraphPosition(i,j);
@@ -74,11 +73,10 @@ public class Graph : MonoBehaviour
 			
 				// Add throws on a duplicate key, so each grid position must be unique.
 				graphDictionary.Add(newScript.graphPosition,newNode);
+				nodesList.Add(newNode);
 			}
 		}
 		
-		// nodesList stays empty in this code, so this loop only links neighbours if the list is
-		// filled somewhere else.
 		int size = nodesList.Count;
 		for(int i = 0; i < size; i++)
 		{
@@ -116,10 +114,10 @@ public class Graph : MonoBehaviour
 					Vector2 south = new Vector2(nodesList[i].GetComponent<Node>().GetGraphPosition().x - 1,(nodesList[i].GetComponent<Node>().GetGraphPosition().y));
 					nodesList[i].GetComponent<Node>().AddNodeToDirection(Directions.south,graphDictionary[south]);
 					//add southwest if not the highest one!
-					if(nodePos.y < amountOfNodesInZ - 1 && nodePos.y != 0)
+					if(nodePos.y < amountOfNodesInZ - 1)
 					{
-						Vector2 southWest = new Vector2(nodesList[i].GetComponent<Node>().GetGraphPosition().x - 1,(nodesList[i].GetComponent<Node>().GetGraphPosition().y - 1));
-						nodesList[i].GetComponent<Node>().AddNodeToDirection(Directions.south,graphDictionary[southWest]);
+						Vector2 southWest = new Vector2(nodesList[i].GetComponent<Node>().GetGraphPosition().x - 1,(nodesList[i].GetComponent<Node>().GetGraphPosition().y + 1));
+						nodesList[i].GetComponent<Node>().AddNodeToDirection(Directions.southWest,graphDictionary[southWest]);
 						
 					}
 				}

@@ -93,7 +93,8 @@ public class GridTests : Arena
 		Assert.Equal(100, graph.graphDictionary.Count);
 		Node under = graph.graphDictionary[new Vector2(4f, 4f)].GetComponent<Node>();
 		Assert.Equal(new Vector3(-2f, 0f, -2f), under.transform.position);
-		Assert.All(graph.graphDictionary.Values, node => Assert.True(node.GetComponent<Node>().GetCube().material.color.r <= 0.255f));
+		Assert.Contains(graph.graphDictionary.Values, node => node.GetComponent<Node>().GetCube().material.color.r > 0.5f);
+		Assert.Equal(8, under.neighbourDictionary.Count);
 		Assert.Same(melee.gameObject, under.collidingObject);
 		Assert.True(under.isColliding);
 

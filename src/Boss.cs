@@ -204,11 +204,10 @@ public class Boss : MonoBehaviour
 	{
 		if (isGround)
 		{
-			// While grounded, any drift is replaced with a velocity whose only part is originalY
-			// on the y axis, so physics pushes do not slide the boss.
+			// While grounded, any drift is stopped, so physics pushes do not slide the boss.
 			if(rigidbody.velocity.magnitude >= 0.01f)
 			{
-				rigidbody.velocity = new Vector3(0,originalY,0);
+				rigidbody.velocity = Vector3.zero;
 			}
 			
 		}
@@ -865,11 +864,10 @@ public class Boss : MonoBehaviour
 	{
 		//calculate speed based on distance
 		Vector3 velocity;
-		// Inside 7 units speed scales with distance; e.g. distance 5 gives
-		// walkSpeed*(4.9*0.3)=1.47x walkSpeed, and at 0.1 it reaches zero.
+		// Inside 7 units speed scales with distance, from about walkSpeed at 7 down to zero at 0.1.
 		if (deltaDistance < 7f)
 		{
-			float speed = walkSpeed * ((deltaDistance-0.1f) * deceleration);
+			float speed = walkSpeed * ((deltaDistance-0.1f) / 7f);
 			velocity = speed * heading;
 		}
 		else

@@ -149,12 +149,24 @@ public class BossTests : Arena
 		boss.chargeCoolDown = 6f;
 		boss.teleportCoolDown = 1f;
 		melee.healthLimit = melee.healthPoints = 1000;
+		// It slows as it comes within 7 of the hero, never faster than walking.
+		Vector3 from = boss.transform.position;
+		Run("frames 30");
+		Assert.InRange(from.z - boss.transform.position.z, 0.5f, boss.walkSpeed * 0.5f);
 		List<Boss.AttackState> seen = Watch(boss, 900);
 		Assert.Contains(Boss.AttackState.Basic, seen);
 		Assert.Contains(Boss.AttackState.Stomping, seen);
 		Assert.Contains(Boss.AttackState.Charging, seen);
 		Assert.DoesNotContain(Boss.AttackState.Teleport, seen);
 		Assert.True(melee.healthPoints < 1000);
+
+		// On ground raised off zero, a grounded boss that a hit knocks back stops and stays down.
+		Begin(arrange: () => gm.ground.transform.position = new Vector3(0f, 1f, 0f));
+		boss = SpawnBoss(Boss.BossType.Ice, melee.transform.position + new Vector3(0f, 0f, 20f));
+		Run("frames 60");
+		boss.rigidbody.AddForce(new Vector3(5000f, 0f, 0f));
+		Run("frames 10");
+		Assert.True(boss.rigidbody.velocity.magnitude < 0.01f);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -340,9 +340,13 @@ public class EnemySpawner : MonoBehaviour {
 
                     clock = activeWave.duration;
                 } else {
-                    // After the last wave it resets to 0 but leaves the ended wave active; the
-                    // next frame steps to index 1, so Waves[0] does not replay.
+                    // After the last wave the first one starts again.
                     activeWaveNum = 0;
+                    activeWave = Waves[activeWaveNum];
+                    activeWave.waveState = SpawnState.start;
+                    curWave.ResetNumOfEnemies();
+
+                    clock = activeWave.duration;
                 }
             }
 

@@ -88,9 +88,14 @@ public class WaveTests : Arena
 		Run("frames 30");
 		Assert.Equal(spawner.activeWave.numOfTotal, Enemies().Length);
 
-		// Timed repeats refill a killed enemy's slot, and move on by the clock with the last wave's
-		// enemies still standing.
-		Begin(arrange: () => Waves()[0].Set(2, 0, 0, 0, 0, 0, 0, 2f, 1f));
+		// Timed repeats refill a killed enemy's slot, move on by the clock with the last wave's
+		// enemies still standing, and start the first wave again after the last.
+		Begin(arrange: () =>
+		{
+			Waves()[0].Set(2, 0, 0, 0, 0, 0, 0, 2f, 1f);
+			Waves()[1].Set(0, 0, 0, 0, 0, 0, 0, 1f, 1f);
+			Find<EnemySpawner>("EnemySpawner").Waves = Waves().Take(2).ToArray();
+		});
 		spawner = StartWaves(SpawnType.TimedRepeatWaves);
 		Assert.True(Until(() => Enemies().Length == 2, 30));
 		Object.Destroy(Enemies()[0]);
@@ -98,6 +103,7 @@ public class WaveTests : Arena
 		Assert.Equal(2, Enemies().Length);
 		Assert.True(Until(() => spawner.activeWaveNum == 1, 200));
 		Assert.NotEmpty(Enemies());
+		Assert.True(Until(() => spawner.activeWave == spawner.Waves[0] && spawner.activeWave.waveState == SpawnState.spawn, 200));
 	}
 
 	[Fact]

@@ -754,6 +754,7 @@ public class Enemy : MonoBehaviour {
 				if (gameManager.currentAIScript.isDead)
 				{
 					target = gameManager.currentPlayerObject;
+					targetScript = gameManager.currentPlayerScript;
 				}
 
 				// The hit lands only after animTimer has passed, so it lines up with the swing.
@@ -1005,6 +1006,7 @@ public class Enemy : MonoBehaviour {
 				if (gameManager.currentAIScript.isDead)
 				{
 					target = gameManager.currentPlayerObject;
+					targetScript = gameManager.currentPlayerScript;
 				}
 
 				if (!hasAttacked)

@@ -33,7 +33,7 @@ public class HighScore : MonoBehaviour
 		
 		ReadHighScore();
 		
-		// Layout is only set when the file had lines; OnGUI applies the same check before drawing.
+		// Layout is only set when the file had lines; OnGUI draws only the scores parsed from them.
 		if(highScoreFile.Count > 0)
 		{
 			ParseScoreName();
@@ -82,8 +82,8 @@ public class HighScore : MonoBehaviour
 	
 	/// <summary>
 	/// Even lines are scores and odd lines are names. Non-digit characters are dropped, so "Score:
-	/// 1,200" becomes 1200; a score line with no digits adds nothing, which shifts scores against
-	/// names.
+	/// 1,200" becomes 1200; a score line with no digits or no name line after it adds nothing, and
+	/// neither does its name, so scores and names stay in pairs.
 	/// </summary>
 	void ParseScoreName()
 	{
@@ -102,13 +102,13 @@ public class HighScore : MonoBehaviour
 						tempNumbers += highScoreFile[i][j];
 					}
 				}
-				if(tempNumbers.Length > 0)
+				if(tempNumbers.Length > 0 && i + 1 < highScoreFileSize)
 				{
 					// int.Parse throws on overflow when the digit run exceeds the int range.
 					highScoreInts.Add(int.Parse(tempNumbers));
 				}
 			}
-			else //odd leaves name
+			else if(highScoreNames.Count < highScoreInts.Count) //odd leaves name
 			{
 				highScoreNames.Add(highScoreFile[i]);
 			}
@@ -151,7 +151,7 @@ public class HighScore : MonoBehaviour
 		
 		// The first entry is drawn before size is checked, so at least one parsed score and name
 		// are needed.
-		if(highScoreFile.Count > 0)
+		if(highScoreInts.Count > 0)
 		{
 			//fewer than ten entries, draw them all
 			if(highScoreInts.Count < 10)

@@ -133,6 +133,18 @@ public class HighScoreTests : Play
 		Run("frames 1");
 		Assert.Equal(new[] { "Bob", "300", "Ann", "20" }, Drawn("Label"));
 
+		// A score line with no name line after it is left out.
+		File.WriteAllLines(TextFile("HighScore.txt"), new[] { "20", "Ann", "300" });
+		Host.Start(3);
+		Run("frames 1");
+		Assert.Equal(new[] { "Ann", "20" }, Drawn("Label"));
+		Assert.Empty(Engine.Errors);
+		File.WriteAllLines(TextFile("HighScore.txt"), new[] { "900" });
+		Host.Start(3);
+		Run("frames 1");
+		Assert.Equal(new[] { "Main Menu" }, Drawn());
+		Assert.Empty(Engine.Errors);
+
 		File.Delete(TextFile("HighScore.txt"));
 		Host.Start(3);
 		Run("frames 1");

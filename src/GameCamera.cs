@@ -83,6 +83,13 @@ public class GameCamera : MonoBehaviour {
             case GameManager.InGameStates.SetUp:
                 break;
             case GameManager.InGameStates.Play:
+                // The wheel is read each frame and its notches wait in the zoom speed for the next
+                // physics step, as a frame can run none or several; none run while paused.
+                if (Time.timeScale > 0)
+                {
+                    float scrollinput = -Input.GetAxis("Mouse ScrollWheel") * zoomSpeed;
+                    cameraZoomSpeed += scrollinput;
+                }
                 break;
             case GameManager.InGameStates.End:
                 break;
@@ -103,8 +110,6 @@ public class GameCamera : MonoBehaviour {
             case GameManager.InGameStates.Play:
                 {
                     // decceleration and zooming
-                    float scrollinput = -Input.GetAxis("Mouse ScrollWheel") * zoomSpeed;
-                    cameraZoomSpeed += scrollinput;
                     // Drag below 1 makes the zoom speed fade each physics step, for example 0.9
                     // keeps 90% of it.
                     cameraZoomSpeed *= zoomDrag;

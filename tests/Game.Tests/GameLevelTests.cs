@@ -21,6 +21,13 @@ public class GameLevelTests : Arena
 		Assert.Equal(15f, gm.mainCameraScript.displacement);
 		Run("axis Mouse ScrollWheel 1", "frames 3", "axis Mouse ScrollWheel 0", "frames 10");
 		Assert.Equal(5f, gm.mainCameraScript.displacement);
+		// A notch lasts one frame, and one frame in six runs no physics step.
+		for (int i = 0; i < 6; i++)
+		{
+			float before = gm.mainCameraScript.displacement;
+			Run("axis Mouse ScrollWheel " + (before == 5f ? "-0.1" : "0.1"), "frames 1", "axis Mouse ScrollWheel 0", "frames 4");
+			Assert.NotEqual(before, gm.mainCameraScript.displacement);
+		}
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -346,9 +346,9 @@ public class BackEnd : MonoBehaviour {
 	// If the player chose to put their name into the high score list, then this function will allow it.
 	void WriteScore() {
 		// An empty name means the player chose not to enter the list, so no file is touched. The
-		// check runs on the untrimmed name.
+		// check runs on the name cut at its first Return.
+		RemoveReturnChar();
 		if (playerName.Length > 0) {
-			RemoveReturnChar();
 			string filePath = directory + textFilePath + "HighScore.txt";
 			if (File.Exists (filePath)) {
 				// If the file path exists, then read in the previous scores and write on top of it.

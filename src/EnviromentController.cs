@@ -355,9 +355,9 @@ public class EnviromentController : MonoBehaviour {
                     }
                     else if (curMainIntensity < bossLow)
                     {
-                        // The floor uses a fixed 0.5 rather than bossLightIntensity and resets
-                        // only the main light.
-                        mainLight.light.intensity = 0.5f * mainLightIntensity;
+                        mainLight.light.intensity = bossLow;
+                        secondLightA.light.intensity = secondLightAIntensity * bossLightIntensity;
+                        secondLightB.light.intensity = secondLightBIntensity * bossLightIntensity;
                     }
                 }
             }

@@ -174,7 +174,7 @@ public class EnviromentController : MonoBehaviour {
                             if (timeToChangeColor != 0)
                             {
                                 float percentChange = timerToChange / timeToChangeColor;
-                                Color newColor = mainLight.light.color;
+                                Color newColor = firstLightColor;
                                 newColor.r = firstLightColor.r + percentChange * (secondLightColor.r - firstLightColor.r);
                                 newColor.g = firstLightColor.g + percentChange * (secondLightColor.g - firstLightColor.g);
                                 newColor.b = firstLightColor.b + percentChange * (secondLightColor.b - firstLightColor.b);
@@ -202,7 +202,7 @@ public class EnviromentController : MonoBehaviour {
                             if (timeToChangeColor != 0)
                             {
                                 float percentChange = timerToChange / timeToChangeColor;
-                                Color newColor = mainLight.light.color;
+                                Color newColor = firstLightColor;
                                 newColor.r = firstLightColor.r + percentChange * (secondLightColor.r - firstLightColor.r);
                                 newColor.g = firstLightColor.g + percentChange * (secondLightColor.g - firstLightColor.g);
                                 newColor.b = firstLightColor.b + percentChange * (secondLightColor.b - firstLightColor.b);
@@ -279,7 +279,7 @@ public class EnviromentController : MonoBehaviour {
                             if (timeToChangeColor != 0)
                             {
                                 float percentChange = timerToChange / timeToChangeColor;
-                                Color newColor = mainLight.light.color;
+                                Color newColor = firstLightColor;
                                 newColor.r = secondLightColor.r + percentChange * (thirdLightColor.r - secondLightColor.r);
                                 newColor.g = secondLightColor.g + percentChange * (thirdLightColor.g - secondLightColor.g);
                                 newColor.b = secondLightColor.b + percentChange * (thirdLightColor.b - secondLightColor.b);
@@ -307,7 +307,7 @@ public class EnviromentController : MonoBehaviour {
                             if (timeToChangeColor != 0)
                             {
                                 float percentChange = timerToChange / timeToChangeColor;
-                                Color newColor = mainLight.light.color;
+                                Color newColor = firstLightColor;
                                 newColor.r = secondLightColor.r + percentChange * (thirdLightColor.r - secondLightColor.r);
                                 newColor.g = secondLightColor.g + percentChange * (thirdLightColor.g - secondLightColor.g);
                                 newColor.b = secondLightColor.b + percentChange * (thirdLightColor.b - secondLightColor.b);

@@ -1042,7 +1042,7 @@ public class HudGUI : MonoBehaviour {
             tutSatisfied = true;
             doOnce = true;
         }
-        else if (hasMoved == false && tutorialState == tutSate.move && tutClock > timePickup)
+        if (hasMoved == false && tutorialState == tutSate.move && tutClock > timePickup)
         {
             tutClock = timeHasMoved - 1;
             doOnce = true;

@@ -460,8 +460,7 @@ public class GameplayAudioManager : MonoBehaviour
 				}
 				
 				
-				// Compared against the ice intro length, not the electric one.
-				if(sourceElecOne.timeSamples >= clipIceOne.length)
+				if(sourceElecOne.timeSamples >= clipElecOne.length)
 				{
 					playElectricLoop = true;
 					playIntroElectric = false;

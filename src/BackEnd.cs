@@ -309,8 +309,10 @@ public class BackEnd : MonoBehaviour {
 			} else if (scoreFileText[i].Contains ("Boss")) {
 				int strSize = scoreFileText[i].Length;
 				string value = string.Empty;
+				// The boss penalty can take the boss points, and with them the total, below 0, so
+				// these two keep their minus sign.
 				for (int j = 0; j < strSize; j++) {
-					if (char.IsDigit(scoreFileText[i][j])) {
+					if (char.IsDigit(scoreFileText[i][j]) || scoreFileText[i][j] == '-') {
 						value += scoreFileText[i][j];
 					}
 				}
@@ -332,7 +334,7 @@ public class BackEnd : MonoBehaviour {
 				int strSize = scoreFileText[i].Length;
 				string value = string.Empty;
 				for (int j = 0; j < strSize; j++) {
-					if (char.IsDigit(scoreFileText[i][j])) {
+					if (char.IsDigit(scoreFileText[i][j]) || scoreFileText[i][j] == '-') {
 						value += scoreFileText[i][j];
 					}
 				}

@@ -81,9 +81,10 @@ public class HighScore : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Even lines are scores and odd lines are names. Non-digit characters are dropped, so "Score:
-	/// 1,200" becomes 1200; a score line with no digits or no name line after it adds nothing, and
-	/// neither does its name, so scores and names stay in pairs.
+	/// Even lines are scores and odd lines are names. Characters other than digits and the minus
+	/// sign are dropped, so "Score: 1,200" becomes 1200 and "-650" stays -650; a score line with
+	/// no digits or no name line after it adds nothing, and neither does its name, so scores and
+	/// names stay in pairs.
 	/// </summary>
 	void ParseScoreName()
 	{
@@ -97,7 +98,7 @@ public class HighScore : MonoBehaviour
 				string tempNumbers = string.Empty;
 				for(int j = 0; j < size; j++)
 				{
-					if(char.IsDigit(highScoreFile[i][j]))
+					if(char.IsDigit(highScoreFile[i][j]) || highScoreFile[i][j] == '-')
 					{
 						tempNumbers += highScoreFile[i][j];
 					}

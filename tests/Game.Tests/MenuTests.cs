@@ -50,14 +50,14 @@ public class MainMenuTests : Play
 public class ScoreScreenTests : Play
 {
 	/// <summary>Writes Text/GameScore.txt as GameManager does at the end of a game.</summary>
-	static void WriteGameScore(int bonus)
+	static void WriteGameScore(int bonus, int boss = 1000)
 	{
 		Directory.CreateDirectory(TextFile(""));
 		File.WriteAllLines(TextFile("GameScore.txt"), new[]
 		{
 			"Grunt Kills: 3", "Archer Kills: 2", "Grenadier Kills: 1", "Tanky Kills: 0",
 			"Gobble Ice Kills: 1", "Gobble Fire Kills: 0", "Gobble Lightning Kills: 0",
-			"Enemy Kill Points: 850", "Boss Kill Points: 1000", "End Bonus: " + bonus, "Total: " + (1850 + bonus)
+			"Enemy Kill Points: 850", "Boss Kill Points: " + boss, "End Bonus: " + bonus, "Total: " + (850 + boss + bonus)
 		});
 	}
 
@@ -75,6 +75,17 @@ public class ScoreScreenTests : Play
 		Assert.Equal(0, Engine.LoadedLevel);
 		Assert.Equal(new[] { "1850", "Ann" }, File.ReadAllLines(TextFile("HighScore.txt")));
 		Assert.Empty(Engine.Errors);
+
+		// The boss penalty can leave the boss points and the total below 0, on the board too.
+		WriteGameScore(0, -1500);
+		Host.Start(2);
+		Run("frames 1");
+		Assert.Equal(new[] { "-1500", "0", "-650" }, Drawn("Label").Skip(19).Take(3));
+		ClickOn("TextArea");
+		Run("frames 1", "type Bo", "frames 1", "click Main Menu", "frames 1");
+		Host.Start(3);
+		Run("frames 1");
+		Assert.Equal(new[] { "Ann", "1850", "Bo", "-650" }, Drawn("Label"));
 	}
 
 	[Fact]

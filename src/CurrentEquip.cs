@@ -64,11 +64,11 @@ public class CurrentEquip : MonoBehaviour {
         }
         currentItem = newItem;
         currentItem.transform.parent = transform;
-        // Remember the new item's mass so it can be given back when this item is later dropped.
-        currentMass = currentItem.rigidbody.mass;
 
         if (currentItem.rigidbody)
         {
+            // Remember the new item's mass so it can be given back when this item is later dropped.
+            currentMass = currentItem.rigidbody.mass;
             currentItem.rigidbody.velocity = Vector3.zero;
         }
         currentItem.transform.position = transform.position;

@@ -57,6 +57,8 @@ public class GameLevelTests : Arena
 		Assert.False(sword.isOnGround);
 		Assert.Contains("Sword", Drawn("Label"));
 
+		// A weapon without a rigidbody is equipped all the same.
+		Object.Destroy(Find<Item>("Fire Hammer").rigidbody);
 		PickUp(melee, "Fire Hammer");
 		Assert.Equal("Fire Hammer", melee.currentWeapon.name);
 		Assert.Contains("Hammer", Drawn("Label"));

@@ -50,6 +50,7 @@ public class ParabolicProjectile : MonoBehaviour {
             {
                 timer = 0.0f;
                 isGround = false;
+                triggerTimer = 0.0f;
                 gameObject.SetActive(false);
                 // Re-enabled before reuse so the next throw is visible and not read as exploded.
                 renderer.enabled = true;

@@ -43,6 +43,13 @@ public class EnemyTests : Arena
 		Assert.True(Until(() => melee.healthPoints < 100, 180));
 		Assert.Equal(92, melee.healthPoints);
 		Assert.True(bomb.transform.FindChild("OnExplodeEFX").gameObject.activeSelf);
+
+		// Thrown again from the pool, the bomb waits its whole fuse once more.
+		Assert.True(Until(() => !bomb.activeSelf, 120));
+		Assert.True(Until(() => bomb.activeSelf, 600));
+		Assert.True(Until(() => bomb.transform.position.y < 0.5f, 240));
+		Run("frames 60");
+		Assert.True(bomb.renderer.enabled);
 		Assert.Empty(Engine.Errors);
 	}
 

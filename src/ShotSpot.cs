@@ -434,7 +434,7 @@ public class ShotSpot : MonoBehaviour
 	void SetRotation() //Rotation for Parabolic Bombs only = 45 degrees
 	{
 		shotAngle = -45;
-		transform.Rotate(transform.right, shotAngle);
+		transform.Rotate(Vector3.right, shotAngle);
 	}
 	
 	/// <summary>

@@ -36,7 +36,9 @@ public class EnemyTests : Arena
 	public void GrenadierBombLandsArmsAndExplodesOnTheHero()
 	{
 		Alone();
-		Spawn(Enemy.EnemyType.Grenadier, melee.transform.position + new Vector3(0f, 0f, 14f));
+		// It comes in facing the hero, as from a spawn point turned to the arena.
+		Enemy grenadier = Spawn(Enemy.EnemyType.Grenadier, melee.transform.position + new Vector3(0f, 0f, 14f));
+		grenadier.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 		Assert.True(Until(() => gm.bombs.Any(b => b.activeSelf), 600));
 		GameObject bomb = gm.bombs.First(b => b.activeSelf);
 		Assert.True(Until(() => bomb.renderer.material.color.g < 0.9f, 120));

@@ -25,6 +25,11 @@ public class Projectile : MonoBehaviour
 	// Ice effect
 	public GameObject iceObjectPrefab;
 	
+	// The prefabs as set, given back when the juice is up again
+	private GameObject burnPrefab;
+	private GameObject icePrefab;
+	private GameObject lightningPrefab;
+	
 	// Movement and shooting stuffs
 	private float shotRange;
 	private int attackDamage;
@@ -50,6 +55,9 @@ public class Projectile : MonoBehaviour
 	void Start () 
 	{
 		gameManager = GameObject.FindGameObjectWithTag("Game Manager").GetComponent<GameManager>();
+		burnPrefab = burnObjectPrefab;
+		icePrefab = iceObjectPrefab;
+		lightningPrefab = lightningObjectPrefab;
 	}
 	
 	// Update is called once per frame
@@ -60,7 +68,7 @@ public class Projectile : MonoBehaviour
 		isActivate = gameManager.currentPlayerScript.shotSpot.isActivate;
 		
 		// Clearing the prefab on this instance makes the prefab checks in ApplyElementEffect skip
-		// both new and renewed effects for this element.
+		// both new and renewed effects for this element until the juice is up again.
 		if(gameManager.currentPlayerScript.shotSpot.currentJuice <= 0)
 		{
 			// Drop the element effects once the juice runs out
@@ -76,6 +84,12 @@ public class Projectile : MonoBehaviour
 				lightningObjectPrefab = null;
 				break;
 			}
+		}
+		else
+		{
+			burnObjectPrefab = burnPrefab;
+			iceObjectPrefab = icePrefab;
+			lightningObjectPrefab = lightningPrefab;
 		}
 		
 		if (isShoot)

@@ -180,6 +180,17 @@ public class PowerTests : Arena
 		Assert.Equal(0f, tanky.walkSpeed);
 		Run("frames 1");
 		Assert.True(tanky.GetComponentInChildren<Lightning>().particleSystem.isPlaying);
+
+		// Shots that flew while the unarmed hero, who has no juice, was controlled stun again.
+		Begin();
+		Run("press Space", "frames 2");
+		PickUp(range, "Lightning Ranged Rod");
+		Run("frames 60");
+		JuiceUp(range);
+		Run("hold mouse 0", "frames 4", "press Space", "frames 4", "release mouse 0", "press Space", "frames 90");
+		tanky = Spawn(Enemy.EnemyType.Tanky, range.transform.position + new Vector3(0f, 0f, 8f));
+		Run("hold mouse 0");
+		Assert.True(Until(() => tanky.GetIsLightninged(), 120));
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -111,7 +111,7 @@ public class EruptOrbs : MonoBehaviour {
 			// inactive ones.
 			orbsToErupt = new List<GameObject>(numberOfHealthErupts + numberOfJuiceErupts);
 			// Only inactive orbs are free; an active one belongs to another eruption.
-			for(int i = 0; i < healthCount; ++i)
+			for(int i = 0; i < healthCount && orbCounter < numberOfHealthErupts; ++i)
 			{
 				if (healthList[i].activeSelf == false)
 				{
@@ -127,7 +127,7 @@ public class EruptOrbs : MonoBehaviour {
 			int count = 0;
 			int juiceCount = gM.numberOfJuiceOrbs;
 			List<GameObject> juiceList = gM.juiceOrbs;
-			for(int i = 0; i < juiceCount; ++i)
+			for(int i = 0; i < juiceCount && count < numberOfJuiceErupts; ++i)
 			{
 				if (juiceList[i].activeSelf == false)
 				{

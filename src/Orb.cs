@@ -101,8 +101,13 @@ public class Orb : MonoBehaviour
                 switch (currentOrbType)
                 {
                     case OrbType.Both:
-                        // Both-type orbs are not collected here and stay active.
-                        break;
+                        // Refills as a juice orb does, then heals and is pooled as a health orb.
+                        if (gameManagerScript.currentPlayerScript.healthPoints > 0 && gameManagerScript.currentPlayerScript.GetCurrentWeapon() != null &&
+                            !gameManagerScript.currentPlayerScript.GetCurrentWeapon().GetComponent<Item>().isDepleted)
+                        {
+                            gameManagerScript.currentPlayerScript.GetCurrentWeapon().GetComponent<Item>().currentJuice += juiceRefillAmount;
+                        }
+                        goto case OrbType.Health;
                     case OrbType.Health:
                         // A dead player is not healed, but the orb is still consumed.
                         if (gameManagerScript.currentPlayerScript.healthPoints > 0)

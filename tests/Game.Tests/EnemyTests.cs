@@ -101,6 +101,27 @@ public class EnemyDeathTests : Arena
 		Assert.True(Until(() => melee.healthPoints == 80, 600));
 		Assert.True(Until(() => hammer.currentJuice == 3f, 600));
 		Assert.Empty(Engine.Errors);
+
+		// An eruption of juice alone heals nothing.
+		hammer = KillAGruntBesideTheHammer((weapon, grunt) =>
+		{
+			melee.TakeDamage(30);
+			grunt.GetComponentInChildren<EruptOrbs>().numberOfHealthErupts = 0;
+		});
+		Assert.True(Until(() => hammer.currentJuice == 3f, 600));
+		Assert.Equal(70, melee.healthPoints);
+
+		// One of health alone refills nothing, unless its orbs are of both kinds.
+		hammer = KillAGruntBesideTheHammer((weapon, grunt) =>
+		{
+			melee.TakeDamage(30);
+			grunt.GetComponentInChildren<EruptOrbs>().numberOfJuiceErupts = 0;
+			foreach (GameObject orb in gm.healthOrbs)
+				orb.transform.FindChild("Orb").GetComponent<Orb>().currentOrbType = OrbType.Both;
+		});
+		Assert.True(Until(() => melee.healthPoints == 80, 600));
+		Run("frames 240");
+		Assert.Equal(2f, hammer.currentJuice);
 	}
 
 	[Fact]

@@ -1030,7 +1030,7 @@ public class Character : MonoBehaviour
                     {
                         float dotProduct2 = Vector3.Dot(rigidbody.velocity.normalized, transform.right);
                         // right
-                        if (dotProduct2 < .25)
+                        if (dotProduct2 > .25)
                         {
                             animator.SetBool("StrafeRight", true);
                             animator.SetBool("StrafeLeft", false);

@@ -36,7 +36,10 @@ public class GameLevelTests : Arena
 	{
 		Begin();
 		Vector3 start = melee.transform.position;
-		Run("mouse 900 384", "axis Vertical 1", "frames 30", "axis Vertical 0", "frames 2");
+		Run("mouse 900 384", "axis Vertical 1", "frames 30");
+		// Facing right of the screen, it walks to its left.
+		Assert.True(melee.animator.GetBool("StrafeLeft"));
+		Run("axis Vertical 0", "frames 2");
 		Assert.True(melee.transform.position.z > start.z + 3f);
 		Assert.True(melee.transform.forward.x > 0.8f);
 	}

@@ -444,7 +444,7 @@ public class Character : MonoBehaviour
             // While flinching, the class's tint material turns red. Melee characters use material
             // slot 1 and every other class uses slot 2, so the mesh needs at least that many
             // materials.
-            if (layer3StateInfo.nameHash == _FlinchState)
+            if (mesh && layer3StateInfo.nameHash == _FlinchState)
             {
                 if (currentCharacterClass == PlayerClass.Melee)
                 {
@@ -455,7 +455,7 @@ public class Character : MonoBehaviour
                     mesh.materials[2].color = Color.red;
                 }
             }
-            else
+            else if (mesh)
             {
                 if (currentCharacterClass == PlayerClass.Melee)
                 {
@@ -551,7 +551,7 @@ public class Character : MonoBehaviour
                                 case PlayerOrAI.Player:
                                     if (Input.GetKeyDown(KeyCode.Q))
                                     {
-                                        if (gameManager.currentPlayerScript.GetCurrentWeapon().GetComponent<Item>().canActivate)
+                                        if (gameManager.currentPlayerScript.GetCurrentWeapon() && gameManager.currentPlayerScript.GetCurrentWeapon().GetComponent<Item>().canActivate)
                                         {
                                             Debug.Log("Activate Power");
                                             gameManager.HudGUIScript.isJuiced = true;
@@ -776,7 +776,7 @@ public class Character : MonoBehaviour
                                         else
                                         {
                                             Vector3 targetPoint	=	player.transform.position;
-                                            targetPoint.y		=	player.transform.position.y;
+                                            targetPoint.y		=	transform.position.y;
                                             transform.LookAt(targetPoint);
                                         }
 
@@ -2373,7 +2373,7 @@ public class Character : MonoBehaviour
                 fleeTimeAI -= Time.deltaTime;
 
                 Vector3 moveVector = ((transform.position + fleeDirection) - transform.position);
-                moveVector.y = transform.position.y;
+                moveVector.y = 0f;
                 Vector3 normalizedVelo	=	moveVector.normalized * (moveSpeedAI);
                 Vector3 deltaVelo		=	normalizedVelo - rigidbody.velocity;
 

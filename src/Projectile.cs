@@ -165,6 +165,10 @@ public class Projectile : MonoBehaviour
 					{
 						transform.particleSystem.Clear();
 					}
+					if (particle)
+					{
+						particle.Clear();
+					}
 					gameObject.SetActive(false);
 					transform.position = gameManager.transform.position;
 				}
@@ -180,6 +184,10 @@ public class Projectile : MonoBehaviour
 				if(!isPiercing)
 				{
 					isShoot = false;
+					if (transform.particleSystem)
+					{
+						transform.particleSystem.Clear();
+					}
 					if (particle)
 					{
 						particle.Clear();

@@ -31,7 +31,7 @@ public class ParabolicProjectile : MonoBehaviour {
 	{
 		// Color reset each frame; overwritten below while armed.
 		renderer.material.color = originalColor;
-		if(isGround)
+		if(isGround && renderer.enabled)
 		{
 			triggerTimer += Time.deltaTime;
 			// Ratio reaches 1 at explosion, e.g. 1 s of 2 s is halfway to red.
@@ -50,7 +50,6 @@ public class ParabolicProjectile : MonoBehaviour {
             {
                 timer = 0.0f;
                 isGround = false;
-                triggerTimer = 0.0f;
                 gameObject.SetActive(false);
                 // Re-enabled before reuse so the next throw is visible and not read as exploded.
                 renderer.enabled = true;
@@ -94,8 +93,8 @@ public class ParabolicProjectile : MonoBehaviour {
 			{
 			}
 		}
-        // Resetting the timer prevents Explode repeating next frame; isGround stays true until the
-        // pooled reset.
+        // The fuse counts only while the bomb is shown, so the timer stays at zero until the next
+        // throw; isGround stays true until the pooled reset.
         triggerTimer = 0.0f;
         transform.FindChild("OnExplodeEFX").gameObject.SetActive(true);
         renderer.enabled = false;

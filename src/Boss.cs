@@ -55,7 +55,6 @@ public class Boss : MonoBehaviour
 	private bool canStomp;
 	private bool canTeleport;
 
-	private const float deceleration = 0.3f;  
 	
 	// Misc
 	private GameObject target;

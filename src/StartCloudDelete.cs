@@ -5,7 +5,7 @@ public class StartCloudDelete : MonoBehaviour
 	private GameObject gameMan;
 	private GameManager gmScript;
 	public SpawnType spawnType;
-	private bool flag = false;
+	private bool cloudKilled = false;
 	public GameObject obj1, obj2, obj3;
 	private float clock = 15.0f;
 	
@@ -57,7 +57,7 @@ public class StartCloudDelete : MonoBehaviour
 			// this cloud.
 			gmScript.enemySpawnerScript.curSpawnType = spawnType;
 			Destroy(gameObject.collider);
-			flag = true;
+			cloudKilled = true;
 			if(obj1)
 			{
 				obj1.collider.isTrigger = false;
@@ -74,7 +74,7 @@ public class StartCloudDelete : MonoBehaviour
 		
 		// The cloud object is removed 15 s after killCloud is first seen, while the barrier
 		// colliders have already turned solid.
-		if(gmScript.killCloud && flag)
+		if(gmScript.killCloud && cloudKilled)
 		{
 			clock -= Time.deltaTime;
 			if(clock <= 0.0f)

@@ -217,7 +217,7 @@ public class Item : MonoBehaviour
 			if(juiceToActivate != 0.0f)
 			{
 				// Charge ratio clamped to 1, e.g. juice 0.5 of 2.0 gives 0.25 emission and size.
-				float emitMod = ((float)currentJuice/juiceToActivate);
+				float emitMod = currentJuice/juiceToActivate;
 				if(emitMod > 1.0f)
 					emitMod = 1.0f;
 		        weaponParticle.emissionRate = emitMod * particleEmitMax;

@@ -26,7 +26,7 @@ public class EnemySpawner : MonoBehaviour {
     public Vector3 offsetBoss = new Vector3(0.0f, 1.0f, 0.0f);
     public int minSpawnDistToPlayer = 20;
     
-    private GameObject playerRange, playerMelee, playerCurrent;
+    private GameObject playerMelee, playerRange, playerCurrent;
     private GameManager GMScript;
     private GameObject GM;
 	public float clock;
@@ -79,7 +79,7 @@ public class EnemySpawner : MonoBehaviour {
                     if (!sScript.isEnemPresent) {
                         // A point must be at least minSpawnDistToPlayer away from both player
                         // objects, be empty and not already spawning.
-                        if ((Vector3.Distance(playerRange.transform.position, spawnPoint[j].transform.position) >= minSpawnDistToPlayer) && (Vector3.Distance(playerMelee.transform.position, spawnPoint[j].transform.position) >= minSpawnDistToPlayer) && sScript.isEmpty && !sScript.isSpawning) {
+                        if ((Vector3.Distance(playerMelee.transform.position, spawnPoint[j].transform.position) >= minSpawnDistToPlayer) && (Vector3.Distance(playerRange.transform.position, spawnPoint[j].transform.position) >= minSpawnDistToPlayer) && sScript.isEmpty && !sScript.isSpawning) {
                             // Marked occupied before the type check, so a type matching no branch
                             // still uses up the point and reuses the last clone.
                             sScript.isEmpty = false;
@@ -166,10 +166,8 @@ public class EnemySpawner : MonoBehaviour {
         GM = GameObject.FindGameObjectWithTag("Game Manager");
         GMScript = GM.GetComponent<GameManager>();
 
-        // The names and fields are crossed (playerRange takes the melee object); spawn tests both,
-        // so the swap does not change spawning.
-        playerRange = GMScript.meleeCharacterObject;
-        playerMelee = GMScript.rangeCharacterObject;
+        playerMelee = GMScript.meleeCharacterObject;
+        playerRange = GMScript.rangeCharacterObject;
         playerCurrent = GMScript.currentPlayerObject;
 
         enemies = GMScript.enemies;

@@ -510,9 +510,9 @@ public class GameManager : MonoBehaviour {
 
 		// bossInScene ends true as soon as any enemy has a Boss component, and false with no enemies.
 		bossInScene = false;
-		foreach (GameObject Enemy in enemies)
+		foreach (GameObject enemy in enemies)
 		{
-            if(Enemy.GetComponent<Boss>())
+            if(enemy.GetComponent<Boss>())
             {
                 bossInScene = true;
                 break;

@@ -387,10 +387,10 @@ public class Item : MonoBehaviour
                                         if (lightningObjectPrefab)
                                         {
                                             GameObject tempLightning = Instantiate(lightningObjectPrefab) as GameObject;
-                                            Stun lightningScript = tempLightning.GetComponent<Stun>();
-                                            lightningScript.SetLifeSpan(durationInSeconds);
-                                            lightningScript.SetOriginalSpeed(enemyScript.walkSpeed);
-                                            lightningScript.SetEnemy(other.gameObject);
+                                            Stun stunScript = tempLightning.GetComponent<Stun>();
+                                            stunScript.SetLifeSpan(durationInSeconds);
+                                            stunScript.SetOriginalSpeed(enemyScript.walkSpeed);
+                                            stunScript.SetEnemy(other.gameObject);
                                             enemyScript.ToggleLightning(true);
                                             // Stun stops the enemy; the Stun object keeps the
                                             // original speed to restore.
@@ -403,8 +403,8 @@ public class Item : MonoBehaviour
                                     {
                                         if (lightningObjectPrefab)
                                         {
-                                            Stun lightningScript = other.gameObject.GetComponentInChildren<Stun>();
-                                            lightningScript.SetLifeSpan(durationInSeconds);
+                                            Stun stunScript = other.gameObject.GetComponentInChildren<Stun>();
+                                            stunScript.SetLifeSpan(durationInSeconds);
                                         }
                                     }
 

@@ -32,20 +32,20 @@ public class EnemyDetection : MonoBehaviour {
 
                 if (enemyObject) {
                     int enemyListSize = enemiesInRange.Count;
-                    bool notInList = false;
+                    bool alreadyInList = false;
 
                     //checks if the enemy is already in the list
                     for (int j = 0; j < enemyListSize; j++) {         
-                        // Despite its name, notInList becomes true when the enemy is already
-                        // listed, and an enemy is added only while it stays false.
+                        // alreadyInList becomes true when the enemy is already listed, and an
+                        // enemy is added only while it stays false.
                         if (enemyObject.Equals(enemiesInRange[j])) {
-                            notInList = true;
+                            alreadyInList = true;
                             break;
                         }
                     }
 
                     //if the enemy is not already in the list we add it
-                    if (!notInList) {
+                    if (!alreadyInList) {
                         enemiesInRange.Add(enemyObject);
                     }
                 }

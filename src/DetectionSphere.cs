@@ -32,9 +32,7 @@ public class DetectionSphere : MonoBehaviour {
 
             // Away plus sideways, e.g. enemy straight ahead on +z gives (-1,0,-1) normalized times
             // 3, about (-2.12,0,-2.12).
-            Vector3 weightedAfterWeight = (targetOnTheRight + targetDirection).normalized * kWeightSeparate;
-
-            steerForce = weightedAfterWeight;
+            steerForce = (targetOnTheRight + targetDirection).normalized * kWeightSeparate;
         }
     }
 

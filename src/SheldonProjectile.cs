@@ -47,16 +47,14 @@ public class SheldonProjectile : MonoBehaviour {
 		case SheldonProjectile.Targets.Characters:
 			if(otherObject.tag == "Character")
 			{
-				Character tempCharController = otherObject.transform.gameObject.GetComponent<Character>();
-				tempCharController.TakeDamage(attackStrength);
+				otherObject.transform.gameObject.GetComponent<Character>().TakeDamage(attackStrength);
 				Destroy(gameObject);
 			}
 			break;
 		case SheldonProjectile.Targets.Enemies:
 			if(otherObject.tag == "Enemy")
 			{
-				Enemy tempECharController = otherObject.transform.gameObject.GetComponent<Enemy>();
-				tempECharController.TakeDamage(attackStrength);
+				otherObject.transform.gameObject.GetComponent<Enemy>().TakeDamage(attackStrength);
 				Destroy(gameObject);
 			}
 			break;

@@ -74,15 +74,15 @@ public class Orb : MonoBehaviour
             Vector3 normalisedforce = force.normalized * flyToPlayerSpeed;
             // Steers toward the desired velocity; rounding drops tiny corrections, e.g. 0.4
             // becomes 0.
-            Vector3 accelration = normalisedforce - transform.parent.rigidbody.velocity;
-            accelration.x = Mathf.Round(accelration.x);
-            accelration.z = Mathf.Round(accelration.z);
-            accelration.y = Mathf.Round(accelration.y);
+            Vector3 acceleration = normalisedforce - transform.parent.rigidbody.velocity;
+            acceleration.x = Mathf.Round(acceleration.x);
+            acceleration.z = Mathf.Round(acceleration.z);
+            acceleration.y = Mathf.Round(acceleration.y);
             // Within 1.5 units physics stops and the orb snaps up to 0.5 units per frame toward
             // the player.
             if (Vector3.Distance(target, transform.parent.transform.position) > 1.5f)
             {
-                transform.parent.rigidbody.AddForce(accelration);
+                transform.parent.rigidbody.AddForce(acceleration);
             }
             else
             {

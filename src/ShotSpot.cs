@@ -141,11 +141,11 @@ public class ShotSpot : MonoBehaviour
 					GameObject[] allEnemies = GameObject.FindGameObjectsWithTag("Enemy");
 					
 					//Ignore other characters when colliding (avoids shooting self and intraparty crap)
-					foreach (GameObject temp in allChars)
+					foreach (GameObject character in allChars)
 					{
-						if (projectiles[projectiles.Count - 1].collider && temp.collider)
+						if (projectiles[projectiles.Count - 1].collider && character.collider)
 						{
-							Physics.IgnoreCollision(projectiles[projectiles.Count - 1].collider, temp.collider);
+							Physics.IgnoreCollision(projectiles[projectiles.Count - 1].collider, character.collider);
 						}
 					}
 					

@@ -53,9 +53,9 @@ public class CurrentEquip : MonoBehaviour {
             Vector3 throwDirection = new Vector3(xThrow, yThrow, zThrow);
 
             // Enemies pass through the dropped item instead of being hit by it.
-            foreach (GameObject x in gameManager.enemies)
+            foreach (GameObject enemy in gameManager.enemies)
             {
-                Physics.IgnoreCollision(x.collider, throwItem.collider);
+                Physics.IgnoreCollision(enemy.collider, throwItem.collider);
             }
 
             Item item = throwItem.GetComponent<Item>();

@@ -430,9 +430,9 @@ public class GameManager : MonoBehaviour {
                 if (!meleeCharacterScript.isDead || !rangeCharacterScript.isDead)
                 {
                     //calculate healthpoint percentage to be put into method to get a health bonus
-                    float CPHealth = (float)currentPlayerScript.healthPoints / (float)currentPlayerScript.healthLimit;
-                    float CAIHealth = (float)currentAIScript.healthPoints / (float)currentAIScript.healthLimit;
-                    characterBonus = (int)(CPHealth * (float)characterBonusMultiplier + CAIHealth * (float)characterBonusMultiplier);
+                    float CPHealth = (float)currentPlayerScript.healthPoints / currentPlayerScript.healthLimit;
+                    float CAIHealth = (float)currentAIScript.healthPoints / currentAIScript.healthLimit;
+                    characterBonus = (int)(CPHealth * characterBonusMultiplier + CAIHealth * characterBonusMultiplier);
                    
                     totalPoints = currentScore + characterBonus;
 
@@ -769,7 +769,7 @@ public class GameManager : MonoBehaviour {
         target.isDead = false;
         // percentHealOnRevive is a fraction of healthLimit: 1.0 gives full health, 0.5 with a
         // limit of 120 gives 60; the cast truncates toward zero.
-        target.healthPoints = (int)(percentHealOnRevive * (float)target.healthLimit);
+        target.healthPoints = (int)(percentHealOnRevive * target.healthLimit);
     }
 
     public GameplayAudioManager GetAudioManager()

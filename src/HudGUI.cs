@@ -246,7 +246,7 @@ public class HudGUI : MonoBehaviour {
     // func called to set seomthng into the dmg txt pool
     public void setDTxt(int x, int y, dTType type, int amount)
     {
-        bool needsNewPopup = false;
+        bool placed = false;
         // if theres space in the array
         for (int i = 0; i < dTxtPool.Length; i++)
         {
@@ -260,7 +260,7 @@ public class HudGUI : MonoBehaviour {
                 dTxtPool[i].dFont = font;
                 dTxtPool[i].isActive = true;
                 dTxtPool[i].type = type;
-                needsNewPopup = true;
+                placed = true;
                 // Setting i to the length ends the loop after the first free slot, so one call
                 // fills exactly one slot.
                 i = dTxtPool.Length;
@@ -268,7 +268,7 @@ public class HudGUI : MonoBehaviour {
             }
         }
         // else create a new area for this
-        if(needsNewPopup == false)
+        if(placed == false)
         {
             Debug.Log("added ned popup txtx to pool");
             // Array.Resize copies the old slots into a new array, so active popups keep their
@@ -283,7 +283,7 @@ public class HudGUI : MonoBehaviour {
             dTxtPool[newSize-1].isActive = true;
             dTxtPool[newSize-1].type = type;
             dTxtPool[newSize-1].duration = 1f;
-            needsNewPopup = true;
+            placed = true;
         }
     }
     //on GUI part for the dmagepopups

@@ -293,8 +293,8 @@ public class HudGUI : MonoBehaviour {
 
     void dTxtOnGUI()
     {
-        float tmpTxtHeight = 0f;
-        float tmpTxtWidth = 0f;
+        float progress = 0f;
+        float arcOffset = 0f;
         float tmpX = 0f;
         float tmpY = 0f;
         if(dTxtPool != null)
@@ -309,13 +309,13 @@ public class HudGUI : MonoBehaviour {
                     {
                         // Progress t runs from 0 to 150 as duration falls from 1 to 0. The text
                         // drifts right by t pixels.
-                        tmpTxtHeight = (1-dTxtPool[i].duration) * 150f ;
+                        progress = (1-dTxtPool[i].duration) * 150f ;
                         // The vertical offset 0.02*t*(t-150) is a parabola that is zero at t=0 and
                         // t=150 and peaks at t=75, where 0.02*75*(-75) = -112.5, so the number
                         // arcs up about 112 pixels.
-                        tmpTxtWidth = (0.02f * (tmpTxtHeight * (tmpTxtHeight - 150f)));
-                        tmpX = dTxtPool[i].x + tmpTxtHeight;
-                        tmpY = dTxtPool[i].y + tmpTxtWidth;
+                        arcOffset = (0.02f * (progress * (progress - 150f)));
+                        tmpX = dTxtPool[i].x + progress;
+                        tmpY = dTxtPool[i].y + arcOffset;
                         Rect tmpR = new Rect(tmpX , tmpY, 20, 20);
                         // The background rect sits 4.2 px left and 6 px above the text rect and is
                         // larger than it, so the number is framed.
@@ -323,7 +323,7 @@ public class HudGUI : MonoBehaviour {
                          
                         // Enemy damage is drawn only while t < 80, which is the first ~0.47 s, so
                         // it disappears just past the top of its arc.
-                        if (tmpTxtHeight < 80)
+                        if (progress < 80)
                         {
                             GUI.Label(tmpR1, dmgBcg);
                             GUI.Label(tmpR, dTxtPool[i].display.ToString(), fontDmg);
@@ -333,10 +333,10 @@ public class HudGUI : MonoBehaviour {
                     {
                         // Player popups rise straight up by 100 pixels over their one-second life,
                         // with no sideways drift.
-                        tmpTxtHeight = (1 - dTxtPool[i].duration) * 100f;
-                        tmpTxtWidth = (0.04f * (tmpTxtHeight * (tmpTxtHeight - 100f)));
+                        progress = (1 - dTxtPool[i].duration) * 100f;
+                        arcOffset = (0.04f * (progress * (progress - 100f)));
                         tmpX = dTxtPool[i].x;
-                        tmpY = dTxtPool[i].y - tmpTxtHeight;
+                        tmpY = dTxtPool[i].y - progress;
                         Rect tmpR = new Rect(tmpX, tmpY , 20, 20);
                         Rect tmpR1 = new Rect(tmpX - 4.2f, tmpY - 6f, 37, 39);
                         GUI.Label(tmpR1, plyDmgBcg);
@@ -344,9 +344,9 @@ public class HudGUI : MonoBehaviour {
                     }
                     else if (dTxtPool[i].type == dTType.plyHeal)
                     {
-                        tmpTxtHeight = (1 - dTxtPool[i].duration) * 100f;
+                        progress = (1 - dTxtPool[i].duration) * 100f;
                         tmpX = dTxtPool[i].x;
-                        tmpY = dTxtPool[i].y - tmpTxtHeight;
+                        tmpY = dTxtPool[i].y - progress;
                         Rect tmpR = new Rect(tmpX, tmpY , 20, 20);
                         Rect tmpR1 = new Rect(tmpX - 4.2f, tmpY - 6f, 35, 37);
                         GUI.Label(tmpR1, dmgBcg);
@@ -355,9 +355,9 @@ public class HudGUI : MonoBehaviour {
                     }
                     else if (dTxtPool[i].type == dTType.plyJui)
                     {
-                        tmpTxtHeight = (1 - dTxtPool[i].duration) * 100f;
+                        progress = (1 - dTxtPool[i].duration) * 100f;
                         tmpX = dTxtPool[i].x;
-                        tmpY = dTxtPool[i].y - tmpTxtHeight;
+                        tmpY = dTxtPool[i].y - progress;
                         Rect tmpR = new Rect(tmpX , tmpY , 20, 20);
                         Rect tmpR1 = new Rect(tmpX - 4.2f, tmpY - 6f, 35, 37);
                         GUI.Label(tmpR1, dmgBcg);

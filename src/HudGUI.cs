@@ -813,12 +813,12 @@ public class HudGUI : MonoBehaviour {
     {
         if (isOnCloud == true)
         {
-            int timetmp = timehealth + 1;
+            int promptTime = timehealth + 1;
             if(isTutorialOn == false)
             {
-                timetmp = 0;
+                promptTime = 0;
             }
-            if (GMScript.dropFromSkyMelee == true && GMScript.dropFromSkyRange == true && tutClock > timetmp)
+            if (GMScript.dropFromSkyMelee == true && GMScript.dropFromSkyRange == true && tutClock > promptTime)
             {
                 //if enter is pressed
                 GUI.Label(new Rect((scrWidth * 0.5f) - 100 , scrHeight - 200 , 200, 22), "Press Enter to Start Game", "box");
@@ -1377,11 +1377,11 @@ public class HudGUI : MonoBehaviour {
     /// </summary>
     void pauseOnGUI()
     {
-        float defensify = 0.5f - (sizePause * 0.5f);
+        float inset = 0.5f - (sizePause * 0.5f);
         if (isPaused == true)
         {
-            pauseX = scrWidth * defensify;
-            pauseY = scrHeight * defensify;
+            pauseX = scrWidth * inset;
+            pauseY = scrHeight * inset;
 
             pauseWidth = scrWidth * sizePause;
             pauseHeight = scrHeight * sizePause;

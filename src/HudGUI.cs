@@ -838,8 +838,6 @@ public class HudGUI : MonoBehaviour {
     /// </summary>
     void ShowStateUpdate()
     {
-        int badBoyW = 500;
-        int badBoyH = 50;
         if (isSurvive == true)
         {
             survive -= Time.deltaTime;

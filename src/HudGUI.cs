@@ -913,47 +913,47 @@ public class HudGUI : MonoBehaviour {
     /// </summary>
     void ShowStateOnGUI()
     {
-        int badBoyW = 500;
-        int badBoyH = 50;
+        int bannerWidth = 500;
+        int bannerHeight = 50;
 
         if (isSurvive == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), "Boss Wave!", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), "Boss Wave!", font);
 
         }
 
 
         if (isKilled == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), "Boss Killed", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), "Boss Killed", font);
 
         }
 
         if (isCooldown == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), " Wave End", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), " Wave End", font);
 
         }
 
         if (isNewWave == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), " Wave Start", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), " Wave Start", font);
 
         }
         if (isYouDied == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), "You Died!", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), "You Died!", font);
 
         }
         if (isAllyDied == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), "Ally Died", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), "Ally Died", font);
 
         }
 
         if (isJuiced == true)
         {
-            GUI.Label(new Rect(scrWidth * 0.5f - badBoyW * 0.5f, scrHeight * 0.5f - badBoyH * 0.5f, badBoyW, badBoyH), "Juiced Up!", font);
+            GUI.Label(new Rect(scrWidth * 0.5f - bannerWidth * 0.5f, scrHeight * 0.5f - bannerHeight * 0.5f, bannerWidth, bannerHeight), "Juiced Up!", font);
 
         }
     }

@@ -41,7 +41,7 @@ public class HudGUI : MonoBehaviour {
     public Texture2D weaponBarBackground1; // melee with juice
     public Texture2D weaponBarBackground2; // melee without juice
     public Texture2D weaponBarBackground3; // ranged without juice
-    private Texture2D wBBcg;
+    private Texture2D currentWeaponBarBackground;
 
     public Texture2D weaponHeatBar;
     public Texture2D weaponJuiceBar;
@@ -452,7 +452,7 @@ public class HudGUI : MonoBehaviour {
         }
 
 
-        GUI.DrawTexture(weaponBarBackgroundRect, wBBcg);
+        GUI.DrawTexture(weaponBarBackgroundRect, currentWeaponBarBackground);
        
         Rect tempRct3 = new Rect(weaponBarBackgroundRect.x + 73, weaponBarBackgroundRect.y + 47, 1000, 100);
         // A weapon object without an Item component gets no label at all. Only a missing weapon
@@ -743,16 +743,16 @@ public class HudGUI : MonoBehaviour {
         // their previous values.
         if(GMScript)
             if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && isJuce == true){
-                wBBcg = weaponBarBackground;
+                currentWeaponBarBackground = weaponBarBackground;
                 isRangeChar = true;
             }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && isJuce == true){
-                wBBcg = weaponBarBackground1;
+                currentWeaponBarBackground = weaponBarBackground1;
                 isRangeChar = false;
             }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && isJuce == false){
-                wBBcg = weaponBarBackground2;
+                currentWeaponBarBackground = weaponBarBackground2;
                 isRangeChar = false;
             }else if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && isJuce == false){
-                wBBcg = weaponBarBackground3;
+                currentWeaponBarBackground = weaponBarBackground3;
                 isRangeChar = true;
             }
 

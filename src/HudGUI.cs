@@ -96,7 +96,7 @@ public class HudGUI : MonoBehaviour {
 
     //various temp vars
     private bool isRangeChar;
-    private bool isJuce;
+    private bool usesJuice;
     private int weaponElem;
 
 
@@ -695,11 +695,11 @@ public class HudGUI : MonoBehaviour {
 
         if (maxJuice > 0)
         {
-            isJuce = true;
+            usesJuice = true;
         }
         else
         {
-            isJuce = false;
+            usesJuice = false;
             juiceScale = 0;
         }
 
@@ -742,16 +742,16 @@ public class HudGUI : MonoBehaviour {
         // If the current player matches neither character script, the frame and isRangeChar keep
         // their previous values.
         if(GMScript)
-            if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && isJuce == true){
+            if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && usesJuice == true){
                 currentWeaponBarBackground = weaponBarBackground;
                 isRangeChar = true;
-            }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && isJuce == true){
+            }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && usesJuice == true){
                 currentWeaponBarBackground = weaponBarBackground1;
                 isRangeChar = false;
-            }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && isJuce == false){
+            }else if (GMScript.currentPlayerScript == GMScript.meleeCharacterScript && usesJuice == false){
                 currentWeaponBarBackground = weaponBarBackground2;
                 isRangeChar = false;
-            }else if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && isJuce == false){
+            }else if (GMScript.currentPlayerScript == GMScript.rangeCharacterScript && usesJuice == false){
                 currentWeaponBarBackground = weaponBarBackground3;
                 isRangeChar = true;
             }

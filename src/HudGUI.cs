@@ -459,31 +459,31 @@ public class HudGUI : MonoBehaviour {
         // gets "No Weapon".
         if(GMScript.currentPlayerScript.currentWeapon)
         {
-            Item tmp2;
+            Item item;
             if (GMScript.currentPlayerScript.currentWeapon.GetComponent<Item>())
             {
-                tmp2 = GMScript.currentPlayerScript.currentWeapon.GetComponent<Item>();
-                if(tmp2.currentWeaponType == WeaponType.Sword)
+                item = GMScript.currentPlayerScript.currentWeapon.GetComponent<Item>();
+                if(item.currentWeaponType == WeaponType.Sword)
                 {
                     GUI.Label(tempRct3, "Sword", fontUI);
                 }
-                else if (tmp2.currentWeaponType == WeaponType.Hammer)
+                else if (item.currentWeaponType == WeaponType.Hammer)
                 {
                     GUI.Label(tempRct3, "Hammer", fontUI);
                 }
-                else if (tmp2.currentWeaponType == WeaponType.Axe)
+                else if (item.currentWeaponType == WeaponType.Axe)
                 {
                     GUI.Label(tempRct3, "Axe", fontUI);
                 }
-                else if (tmp2.currentWeaponType == WeaponType.MagicWeapon1)
+                else if (item.currentWeaponType == WeaponType.MagicWeapon1)
                 {
                     GUI.Label(tempRct3, "Short Wand", fontUI);
                 }
-                else if (tmp2.currentWeaponType == WeaponType.MagicWeapon2)
+                else if (item.currentWeaponType == WeaponType.MagicWeapon2)
                 {
                     GUI.Label(tempRct3, "Ranged Rod", fontUI);
                 }
-                else if (tmp2.currentWeaponType == WeaponType.MagicWeapon3)
+                else if (item.currentWeaponType == WeaponType.MagicWeapon3)
                 {
                     GUI.Label(tempRct3, "Long Staff", fontUI);
                 }

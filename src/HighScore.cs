@@ -71,12 +71,12 @@ public class HighScore : MonoBehaviour
 		if(File.Exists(path))
 		{
 
-			StreamReader picReader = new StreamReader(path);
-			 while (picReader.Peek() >= 0)
+			StreamReader reader = new StreamReader(path);
+			 while (reader.Peek() >= 0)
 			{
-            	highScoreFile.Add(picReader.ReadLine());
+            	highScoreFile.Add(reader.ReadLine());
 			}
-			picReader.Close();
+			reader.Close();
 		}
 	}
 	

@@ -421,11 +421,11 @@ public class HudGUI : MonoBehaviour {
 
         GUI.DrawTexture(lifeBarBackgroundRect, lifeBarBackground);
 
-        Rect tempRct = new Rect(lifeBarBackgroundRect.x + 110 , lifeBarBackgroundRect.y + 10, lifeBarBackgroundRect.width, lifeBarBackgroundRect.height);
-        GUI.Label(tempRct, "HP: " + health + "/" + maxHealth, fontUI);
+        Rect healthLabelRect = new Rect(lifeBarBackgroundRect.x + 110 , lifeBarBackgroundRect.y + 10, lifeBarBackgroundRect.width, lifeBarBackgroundRect.height);
+        GUI.Label(healthLabelRect, "HP: " + health + "/" + maxHealth, fontUI);
         // ai health
-        Rect tempRct2 = new Rect(aiLifeBarBackgroundRect.x + 99, aiLifeBarBackgroundRect.y + 70 , aiLifeBarBackgroundRect.width, aiLifeBarBackgroundRect.height);
-        GUI.Label(tempRct2, "Ai HP: " + aiHealth + "/" + aiMaxHealth, fontUI);
+        Rect aiHealthLabelRect = new Rect(aiLifeBarBackgroundRect.x + 99, aiLifeBarBackgroundRect.y + 70 , aiLifeBarBackgroundRect.width, aiLifeBarBackgroundRect.height);
+        GUI.Label(aiHealthLabelRect, "Ai HP: " + aiHealth + "/" + aiMaxHealth, fontUI);
 
 
         //juice bar
@@ -454,7 +454,7 @@ public class HudGUI : MonoBehaviour {
 
         GUI.DrawTexture(weaponBarBackgroundRect, currentWeaponBarBackground);
        
-        Rect tempRct3 = new Rect(weaponBarBackgroundRect.x + 73, weaponBarBackgroundRect.y + 47, 1000, 100);
+        Rect weaponNameRect = new Rect(weaponBarBackgroundRect.x + 73, weaponBarBackgroundRect.y + 47, 1000, 100);
         // A weapon object without an Item component gets no label at all. Only a missing weapon
         // gets "No Weapon".
         if(GMScript.currentPlayerScript.currentWeapon)
@@ -465,37 +465,37 @@ public class HudGUI : MonoBehaviour {
                 item = GMScript.currentPlayerScript.currentWeapon.GetComponent<Item>();
                 if(item.currentWeaponType == WeaponType.Sword)
                 {
-                    GUI.Label(tempRct3, "Sword", fontUI);
+                    GUI.Label(weaponNameRect, "Sword", fontUI);
                 }
                 else if (item.currentWeaponType == WeaponType.Hammer)
                 {
-                    GUI.Label(tempRct3, "Hammer", fontUI);
+                    GUI.Label(weaponNameRect, "Hammer", fontUI);
                 }
                 else if (item.currentWeaponType == WeaponType.Axe)
                 {
-                    GUI.Label(tempRct3, "Axe", fontUI);
+                    GUI.Label(weaponNameRect, "Axe", fontUI);
                 }
                 else if (item.currentWeaponType == WeaponType.MagicWeapon1)
                 {
-                    GUI.Label(tempRct3, "Short Wand", fontUI);
+                    GUI.Label(weaponNameRect, "Short Wand", fontUI);
                 }
                 else if (item.currentWeaponType == WeaponType.MagicWeapon2)
                 {
-                    GUI.Label(tempRct3, "Ranged Rod", fontUI);
+                    GUI.Label(weaponNameRect, "Ranged Rod", fontUI);
                 }
                 else if (item.currentWeaponType == WeaponType.MagicWeapon3)
                 {
-                    GUI.Label(tempRct3, "Long Staff", fontUI);
+                    GUI.Label(weaponNameRect, "Long Staff", fontUI);
                 }
                 else
                 {
-                    GUI.Label(tempRct3, "No Weapon", fontUI);
+                    GUI.Label(weaponNameRect, "No Weapon", fontUI);
                 }
             }
         }
         else
         {
-            GUI.Label(tempRct3, "No Weapon");
+            GUI.Label(weaponNameRect, "No Weapon");
         }
         
 

@@ -1668,13 +1668,13 @@ public class Character : MonoBehaviour
                         break;
                     default:
                         healthPoints -= damage;
-                        int resI = (int)gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position).x;
-                        int resJ = (int)gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position).y;
+                        int screenX = (int)gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position).x;
+                        int screenY = (int)gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position).y;
 
                         if (gameManager.HudGUIScript)
                         {
-                            resJ = ((int)gameManager.HudGUIScript.scrHeight - resJ);
-                            gameManager.HudGUIScript.setDTxt(resI, resJ, HudGUI.dTType.plyDmg, healthPoints);
+                            screenY = ((int)gameManager.HudGUIScript.scrHeight - screenY);
+                            gameManager.HudGUIScript.setDTxt(screenX, screenY, HudGUI.dTType.plyDmg, healthPoints);
                         }
                         break;
                 }

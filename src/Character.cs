@@ -2280,10 +2280,10 @@ public class Character : MonoBehaviour
             // it. Without that inversion only those two layers would be hit, and the sphere around
             // each character would otherwise catch the click before the enemy inside it.
             int layerDetectionZone	=	LayerMask.NameToLayer("Detection Sphere");
-            int layerch	=	LayerMask.NameToLayer("Enviroment");
-            int layerMasker = (1 << layerDetectionZone) | (1 << layerch);
+            int layerEnvironment	=	LayerMask.NameToLayer("Enviroment");
+            int ignoredLayers = (1 << layerDetectionZone) | (1 << layerEnvironment);
             // YOU MUST IVERT YOUR MASK WITH ~
-            if (Physics.Raycast(hitTest, out hit, localCam.camera.farClipPlane,~layerMasker))
+            if (Physics.Raycast(hitTest, out hit, localCam.camera.farClipPlane,~ignoredLayers))
             {
                 if (hit.transform.gameObject)
                 {

@@ -1826,12 +1826,12 @@ public class Character : MonoBehaviour
 
             targetPos.y = transform.position.y;
 
-            float rotDist = Vector3.Distance(targetPos, transform.position);
+            float distance = Vector3.Distance(targetPos, transform.position);
 
             // The ally only closes in once it is farther than closeToPlayerDistanceAI. Inside that
             // radius its velocity decays by 0.8 per frame while its speed is above 1, which keeps
             // it from jittering next to the player.
-            if (rotDist > closeToPlayerDistanceAI)
+            if (distance > closeToPlayerDistanceAI)
             {
                 Vector3 moveToTarget = targetPos - transform.position;
 
@@ -2093,12 +2093,12 @@ public class Character : MonoBehaviour
 
         targetPos.y = transform.position.y;
 
-        float rotDist;
+        float distance;
 
-        rotDist = Vector3.Distance(targetPos, transform.position);
+        distance = Vector3.Distance(targetPos, transform.position);
 
         // If we are too far away, get closer
-        if (rotDist > currentRangeRange)
+        if (distance > currentRangeRange)
         {
 
             Vector3 moveToTarget    = targetPos - transform.position;

@@ -2314,15 +2314,15 @@ public class Character : MonoBehaviour
         currentPlayerTarget = null;
 
         // Which direction should we flee?
-        Collider[] cltDetect	=	Physics.OverlapSphere(transform.position , GetComponent<EnemyDetection>().radius);
+        Collider[] detectedColliders	=	Physics.OverlapSphere(transform.position , GetComponent<EnemyDetection>().radius);
 
         Vector3 diffPos			=	Vector3.zero;
 
-        if (cltDetect.Length > 0)
+        if (detectedColliders.Length > 0)
         {
             GameObject targ	=	null;
 
-            foreach (Collider col in cltDetect)
+            foreach (Collider col in detectedColliders)
             {
                 if (col.gameObject)
                 {

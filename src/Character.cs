@@ -1028,9 +1028,9 @@ public class Character : MonoBehaviour
                     // Side Dirs
                     else if (dotProduct > -0.8f && dotProduct < 0.8f)
                     {
-                        float dotProduct2 = Vector3.Dot(rigidbody.velocity.normalized, transform.right);
+                        float rightDotProduct = Vector3.Dot(rigidbody.velocity.normalized, transform.right);
                         // right
-                        if (dotProduct2 > .25)
+                        if (rightDotProduct > .25)
                         {
                             animator.SetBool("StrafeRight", true);
                             animator.SetBool("StrafeLeft", false);

@@ -64,7 +64,7 @@ public class Character : MonoBehaviour
 
     // Attack
     private float fixeProjectileRotation		= -1.57f;
-    private float myMulti;
+    private float aimDotX;
     public float perspectiveOffset;
     public float aimAdjustVariable;
     public int attackStrength = 1;
@@ -1109,12 +1109,12 @@ public class Character : MonoBehaviour
 
                     Vector3 adjustVector = new Vector3(1f, 0f, 0f);
 
-                    // myMulti is the dot product of the aim direction from the previous frame with
+                    // aimDotX is the dot product of the aim direction from the previous frame with
                     // world +X, so it lies in [-1, 1]. The offset is then forced to be zero or
                     // negative and is applied to target z. For example, with aimAdjustVariable 2
                     // and the aim pointing straight along +X, the target is moved 2 units towards
                     // -z.
-                    perspectiveOffset = aimAdjustVariable * myMulti;
+                    perspectiveOffset = aimAdjustVariable * aimDotX;
 
                     if (perspectiveOffset > 0)
                     {
@@ -1140,7 +1140,7 @@ public class Character : MonoBehaviour
                     Debug.DrawLine(transform.position, targetPoint);
                     
 
-                    myMulti = Vector3.Dot(dotLine.normalized, adjustVector);
+                    aimDotX = Vector3.Dot(dotLine.normalized, adjustVector);
 
                 }
             }

@@ -1165,9 +1165,7 @@ public class Character : MonoBehaviour
                 // Hold LeftMouse Attack
 
 
-                PlayerClass pClass = currentCharacterClass;
-
-                switch (pClass)
+                switch (currentCharacterClass)
                 {
                     case PlayerClass.Melee:
 
@@ -1454,11 +1452,9 @@ public class Character : MonoBehaviour
     private void Attack()
     {
 
-        PlayerClass pClass = currentCharacterClass;
-
         Item currentItem;
 
-        switch(pClass)
+        switch(currentCharacterClass)
         {
             case PlayerClass.Melee:
 
@@ -2161,11 +2157,10 @@ public class Character : MonoBehaviour
     public void SwitchRangePreset()
     {
         Item currentItem = currentWeapon.GetComponent<Item>();
-        WeaponType weaponType = currentItem.currentWeaponType;
 
 
 
-        switch (weaponType)
+        switch (currentItem.currentWeaponType)
         {
             case WeaponType.MagicWeapon1:
 

@@ -271,8 +271,7 @@ public class Character : MonoBehaviour
     private void Start()
     {
 
-        GameObject g		=	GameObject.FindGameObjectWithTag("Game Manager");
-        gameManager			=	g.GetComponent<GameManager>();
+        gameManager			=	GameObject.FindGameObjectWithTag("Game Manager").GetComponent<GameManager>();
 
         comboSystem			=	GetComponent<ComboSystem>();
 
@@ -1095,11 +1094,9 @@ public class Character : MonoBehaviour
             Ray hitTest = localCam.camera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = new RaycastHit();
 
-            GameObject localGround = gameManager.ground;
-
             // The ray is tested only against the ground collider, so aiming ignores every other
             // object the cursor passes over.
-            if (localGround.collider.Raycast(hitTest, out hit, localCam.camera.farClipPlane))
+            if (gameManager.ground.collider.Raycast(hitTest, out hit, localCam.camera.farClipPlane))
             {
                 if (hit.transform.gameObject)
                 {

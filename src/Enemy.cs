@@ -544,12 +544,12 @@ public class Enemy : MonoBehaviour {
 			myTimer = 0;
 			hesitateOn = false;
 			evadeOn = false;
-			int dmgType;
+			int modifiedDamage;
 			// The modifier scales the damage, and the cast truncates the result. Example: 7 * 0.5
 			// = 3.5, which becomes 3.
-			dmgType = (int)((float)damage * damageModifier);
+			modifiedDamage = (int)((float)damage * damageModifier);
 
-			healthPoints -= dmgType;
+			healthPoints -= modifiedDamage;
 
 			int x, y;
 			Vector3 loc = gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position);
@@ -561,7 +561,7 @@ public class Enemy : MonoBehaviour {
 			// Flips y because screen points count from the bottom while the HUD text counts from
 			// the top.
 			y = (int)gameManager.HudGUIScript.scrHeight - (int)y;
-				gameManager.HudGUIScript.setDTxt(x, y, HudGUI.dTType.dmg, dmgType);
+				gameManager.HudGUIScript.setDTxt(x, y, HudGUI.dTType.dmg, modifiedDamage);
 			}
 			if (gameManager.GetAudioManager())
 				gameManager.GetAudioManager().PlayEnemyHit();

@@ -547,7 +547,7 @@ public class Enemy : MonoBehaviour {
 			int modifiedDamage;
 			// The modifier scales the damage, and the cast truncates the result. Example: 7 * 0.5
 			// = 3.5, which becomes 3.
-			modifiedDamage = (int)((float)damage * damageModifier);
+			modifiedDamage = (int)(damage * damageModifier);
 
 			healthPoints -= modifiedDamage;
 
@@ -560,7 +560,7 @@ public class Enemy : MonoBehaviour {
 			{
 			// Flips y because screen points count from the bottom while the HUD text counts from
 			// the top.
-			y = (int)gameManager.HudGUIScript.scrHeight - (int)y;
+			y = (int)gameManager.HudGUIScript.scrHeight - y;
 				gameManager.HudGUIScript.setDTxt(x, y, HudGUI.dTType.dmg, modifiedDamage);
 			}
 			if (gameManager.GetAudioManager())

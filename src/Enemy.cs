@@ -392,9 +392,9 @@ public class Enemy : MonoBehaviour {
 			}
 			else if(currentStateAI != AIState.Dead)
 			{
-				Vector3 newVec = target.transform.position;
-				newVec.y = transform.position.y;
-				transform.LookAt(newVec);
+				Vector3 lookTarget = target.transform.position;
+				lookTarget.y = transform.position.y;
+				transform.LookAt(lookTarget);
 			}
 			
 			heading = (target.transform.position - transform.position).normalized;
@@ -677,16 +677,16 @@ public class Enemy : MonoBehaviour {
 		// to its own chance.
 		float randomChance = Random.Range(0f, totalProbability);
 
-		float buffer = 0;
+		float runningTotal = 0;
 		// Walks the same qualifying entries in the same order as the sum above; the first entry
 		// whose running total reaches the pick is the one dropped.
 		for (int j = 0; j < 24; j++)
 		{
 			if (rand <= weaponDropBuffer[j])
 			{
-				buffer += weaponDropBuffer[j];
+				runningTotal += weaponDropBuffer[j];
 				
-				if (randomChance <= buffer)
+				if (randomChance <= runningTotal)
 				{
 					droppedWeapon = Instantiate(weapons[j], transform.position, new Quaternion(0, 0, 0, 0)) as GameObject;
 					// Keeps the new weapon from colliding with the dying enemy before that enemy

@@ -503,9 +503,7 @@ public class Enemy : MonoBehaviour {
 	//  X----damage calculator; regardless of enemy type----X
 	int DoDamage()
 	{
-		int damage = attackStrength;
-
-		return damage;
+		return attackStrength;
 	}
 
 	//  X----take damage function; regardless of enemy type----X

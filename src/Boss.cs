@@ -285,21 +285,21 @@ public class Boss : MonoBehaviour
 			Debug.DrawLine(transform.position, target.transform.position, Color.red);
 			// Clears pitch and roll so the boss stays upright; the quaternion is edited directly
 			// rather than via Euler angles.
-			Quaternion a = transform.rotation;
-			a.x = 0;
-			a.z = 0;
-			transform.rotation = a;
+			Quaternion rotation = transform.rotation;
+			rotation.x = 0;
+			rotation.z = 0;
+			transform.rotation = rotation;
 			// Facing is frozen during a charge so the boss keeps rolling along the direction it
 			// started, and while flinched.
 			if(currentAttackState != AttackState.Charging
 				&& currentStateAI != AIState.Flinched)
 			{
-				Vector3 t = target.transform.position;
+				Vector3 lookTarget = target.transform.position;
 				Vector3 ti = transform.position;
 				// Target height is flattened to the boss's own so LookAt turns only around the
 				// vertical axis.
-				t.y = ti.y;
-				transform.LookAt(t);
+				lookTarget.y = ti.y;
+				transform.LookAt(lookTarget);
 			}
 
 			heading = (target.transform.position - transform.position).normalized;
@@ -330,8 +330,8 @@ public class Boss : MonoBehaviour
 				hit.rigidbody.AddForce(heading * chargeKnockBackForce);
 			
 				//do the damage
-				Character temp = hit.gameObject.GetComponent<Character>();
-				temp.TakeDamage(chargeDamage);
+				Character victim = hit.gameObject.GetComponent<Character>();
+				victim.TakeDamage(chargeDamage);
 			}
 			// A charge ends on hitting a character or a pillar, putting the boss into the stunned
 			// state and restarting the charge cooldown.
@@ -387,12 +387,12 @@ public class Boss : MonoBehaviour
 	
 	private int DoDamage()
 	{
-		int damager = 0;
+		int damage = 0;
 		
 		//doesn't modify attack damage, but saves for future growth (crit maybe?)
-		damager = attackStrength;
+		damage = attackStrength;
 		
-		return damager;
+		return damage;
 	}
 
 	/// <summary>
@@ -406,8 +406,8 @@ public class Boss : MonoBehaviour
 			mesh.materials[2].color = Color.red;
 			isDamaged = true;
 			
-			Vector3 temp = gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position);
-			int screenXPos = (int)temp.x;
+			Vector3 screenPos = gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position);
+			int screenXPos = (int)screenPos.x;
 
 			int screenYPos = (int)gameManager.mainCameraObject.camera.WorldToScreenPoint(transform.position).y;
 			
@@ -607,9 +607,9 @@ public class Boss : MonoBehaviour
 		
 		hasAttacked = true;
 		//damage the victim
-		Character temp = target.GetComponent<Character>();
+		Character victim = target.GetComponent<Character>();
 		
-		temp.TakeDamage(DoDamage());
+		victim.TakeDamage(DoDamage());
 	}
 	
 	void Stomp(float radius, int damage, float knockback)
@@ -853,28 +853,28 @@ public class Boss : MonoBehaviour
 		transform.position += steeringForce * Time.deltaTime;
 		if (isGround)
 		{
-			Vector3 t = transform.position;
-			t.y = originalY;
-			transform.position = t;
+			Vector3 newPos = transform.position;
+			newPos.y = originalY;
+			transform.position = newPos;
 		}	
 	}
 
 	private Vector3 Arrive()
 	{
 		//calculate speed based on distance
-		Vector3 velocity;
+		Vector3 force;
 		// Inside 7 units speed scales with distance, from about walkSpeed at 7 down to zero at 0.1.
 		if (deltaDistance < 7f)
 		{
 			float speed = walkSpeed * ((deltaDistance-0.1f) / 7f);
-			velocity = speed * heading;
+			force = speed * heading;
 		}
 		else
 		{
-			velocity = walkSpeed * heading;
+			force = walkSpeed * heading;
 		}
 
-		return velocity;
+		return force;
 	}
 
 	private Vector3 GetPerpendicularLH(Vector3 vec)

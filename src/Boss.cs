@@ -490,7 +490,7 @@ public class Boss : MonoBehaviour
 			Vector3 explosionDir;
 			if(col.gameObject.tag == "Character")
 			{
-				GameObject obj = (GameObject)col.gameObject;
+				GameObject obj = col.gameObject;
 				
 				if(obj != null)
 				{
@@ -505,7 +505,7 @@ public class Boss : MonoBehaviour
 			//look through our enemies as well
 			else if(col.gameObject.tag == "Enemy")
 			{
-				GameObject obj = (GameObject)col.gameObject;
+				GameObject obj = col.gameObject;
 				
 				if(obj != null)
 				{

@@ -295,10 +295,9 @@ public class Boss : MonoBehaviour
 				&& currentStateAI != AIState.Flinched)
 			{
 				Vector3 lookTarget = target.transform.position;
-				Vector3 ti = transform.position;
 				// Target height is flattened to the boss's own so LookAt turns only around the
 				// vertical axis.
-				lookTarget.y = ti.y;
+				lookTarget.y = transform.position.y;
 				transform.LookAt(lookTarget);
 			}
 

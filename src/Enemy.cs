@@ -569,7 +569,7 @@ public class Enemy : MonoBehaviour {
 		return false;
 	}
 
-	public void SetDamagerModifier(float modifierAmount)
+	public void SetDamageModifier(float modifierAmount)
 	{
 		damageModifier = modifierAmount;
 	}

@@ -33,7 +33,7 @@ public class Ice : MonoBehaviour
                 enemy.walkSpeed = originalEnemySpeed;
                 // Subtracts exactly what Item added, so the enemy's modifier returns to its
                 // pre-ice value.
-                enemy.SetDamagerModifier(enemy.GetDamageModifier() - damageModifier);
+                enemy.SetDamageModifier(enemy.GetDamageModifier() - damageModifier);
                 enemy.ToggleIce(false);
                 Destroy(gameObject);
             }

@@ -353,7 +353,7 @@ public class Item : MonoBehaviour
                                             // gives 1; the original is kept on the Ice so it can
                                             // be restored.
                                             enemyScript.walkSpeed *= iceSlowPercent;
-                                            enemyScript.SetDamagerModifier(enemyScript.GetDamageModifier() + iceDamageModifier);
+                                            enemyScript.SetDamageModifier(enemyScript.GetDamageModifier() + iceDamageModifier);
                                             enemyScript.ToggleIce(true);
                                             tempIce.transform.position = other.gameObject.transform.position;
                                             tempIce.transform.parent = other.gameObject.transform;
@@ -368,9 +368,9 @@ public class Item : MonoBehaviour
                                             iceScript.SetSlowPercent(iceSlowPercent);
                                             // Removes the old ice modifier before adding the new
                                             // one so repeated hits do not stack.
-                                            enemyScript.SetDamagerModifier(enemyScript.GetDamageModifier() - iceScript.damageModifier);
+                                            enemyScript.SetDamageModifier(enemyScript.GetDamageModifier() - iceScript.damageModifier);
                                             iceScript.damageModifier = iceDamageModifier;
-                                            enemyScript.SetDamagerModifier(enemyScript.GetDamageModifier() + iceScript.damageModifier);
+                                            enemyScript.SetDamageModifier(enemyScript.GetDamageModifier() + iceScript.damageModifier);
                                             // Recomputed from the stored original so refreshing
                                             // never compounds the slow.
                                             enemyScript.walkSpeed = iceScript.GetOriginalSpeed() * iceSlowPercent;

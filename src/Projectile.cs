@@ -270,7 +270,7 @@ public class Projectile : MonoBehaviour
 							// iceSlowPercent is the share of speed kept, not removed: 0.1 turns a
 							// walk speed of 4 into 0.4.
 							currentEnemy.walkSpeed *= iceSlowPercent;
-							currentEnemy.SetDamagerModifier(currentEnemy.GetDamageModifier()+ iceDamageModifier);
+							currentEnemy.SetDamageModifier(currentEnemy.GetDamageModifier()+ iceDamageModifier);
 							currentEnemy.ToggleIce(true);
 							iceObject.transform.position = hit.gameObject.transform.position;
 							iceObject.transform.parent = hit.gameObject.transform;
@@ -285,9 +285,9 @@ public class Projectile : MonoBehaviour
 							newIce.SetSlowPercent(iceSlowPercent);
 							// The old ice modifier is taken off before the new one is added, so
 							// repeated hits replace the bonus rather than stack it.
-							currentEnemy.SetDamagerModifier(currentEnemy.GetDamageModifier()- newIce.damageModifier);
+							currentEnemy.SetDamageModifier(currentEnemy.GetDamageModifier()- newIce.damageModifier);
 							newIce.damageModifier = iceDamageModifier;
-							currentEnemy.SetDamagerModifier(currentEnemy.GetDamageModifier() + newIce.damageModifier);
+							currentEnemy.SetDamageModifier(currentEnemy.GetDamageModifier() + newIce.damageModifier);
 							// Recomputed from the stored original speed so repeated hits don't
 							// compound: 4 × 0.1 stays 0.4 instead of becoming 0.04.
 							currentEnemy.walkSpeed = newIce.GetOriginalSpeed() * iceSlowPercent;
